@@ -79,6 +79,7 @@ public class ApplicationManager : MonoBehaviour {
     }
 
 	void Init () { 
+		I2.Loc.PersistentStorage.mStorage = new I2.Loc.I2CustomPersistentStorage();
 		if (Application.isMobilePlatform || Application.platform == RuntimePlatform.tvOS)
 		{
 			Application.targetFrameRate = 60;

@@ -25,6 +25,7 @@ public class TapTapImplementation : MonoBehaviour
             TapTapLabel.text = string.Empty;
             DebugText.text = "Starting TapTap license check";
             startedTapTapCheck = true;
+            StartCoroutine(DoTapTapCheck());
         }
         else
         {

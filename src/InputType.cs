@@ -1,0 +1,9 @@
+/// <summary>
+/// The kind of input the player is using right now (ApplicationManager.currentInputType).
+/// </summary>
+public enum InputType
+{
+	MouseAndKeyboard,
+	Touch,
+	Controller
+}

@@ -1,0 +1,84 @@
+// Stand-in for Rewired's Player (the controller input library is not here): action buttons and axes come from values the host sets, following the frame step.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Rewired
+{
+	public class Player
+	{
+		internal class Button
+		{
+			public bool held;
+			public int changedFrame = -1;   // first frame that sees the new state
+			public float pressedTime;
+		}
+
+		internal readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
+		internal readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		// A value the host sets between frames is seen from the next frame on.
+		internal void SetButton(string action, bool down)
+		{
+			Button b;
+			if (!buttons.TryGetValue(action, out b))
+			{
+				b = new Button();
+				buttons[action] = b;
+			}
+			if (b.held == down) return;
+			b.held = down;
+			b.changedFrame = Time.frameCount + 1;
+			if (down) b.pressedTime = Time.time;
+		}
+
+		Button Get(string action)
+		{
+			Button b;
+			buttons.TryGetValue(action, out b);
+			return b;
+		}
+
+		public bool GetButton(string actionName)
+		{
+			Button b = Get(actionName);
+			return b != null && b.held;
+		}
+
+		public bool GetButtonDown(string actionName)
+		{
+			Button b = Get(actionName);
+			return b != null && b.held && b.changedFrame == Time.frameCount;
+		}
+
+		public bool GetButtonUp(string actionName)
+		{
+			Button b = Get(actionName);
+			return b != null && !b.held && b.changedFrame == Time.frameCount;
+		}
+
+		public bool GetButtonTimedPress(string actionName, float time)
+		{
+			Button b = Get(actionName);
+			return b != null && b.held && Time.time - b.pressedTime >= time;
+		}
+
+		public bool GetAnyButton()
+		{
+			foreach (Button b in buttons.Values)
+				if (b.held) return true;
+			return false;
+		}
+
+		public float GetAxis(string actionName)
+		{
+			float v;
+			axes.TryGetValue(actionName, out v);
+			return v;
+		}
+
+		public float GetAxisRaw(string actionName)
+		{
+			return GetAxis(actionName);
+		}
+	}
+}

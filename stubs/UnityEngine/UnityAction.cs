@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityEngine.Events delegates (the engine is not here): UnityAction with 0..2 arguments.
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+}
