@@ -182,9 +182,8 @@ public class InteractionManager : MonoBehaviour {
         for(int i=triggersOnDown.Count-1; i>=0; i--){
             if(triggersOnDown[i]==null){
                 triggersOnDown.RemoveAt(i);
-                // This leaves the loop at the first destroyed trigger, so the entries before it
-                // get no release call in this pass.
-                break;
+                // A destroyed trigger is dropped; the entries before it still get their release.
+                continue;
             }
             if(!triggersOnDown[i].enabled) continue;
 

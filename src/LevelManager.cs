@@ -107,10 +107,6 @@ public class LevelManager : MonoBehaviour
 		instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		// Subscribed once for the life of the persistent instance; there is no matching
-		// unsubscribe.
-		SceneManager.sceneLoaded += OnSceneLoaded;
-
 		// Runs before the last level is read below, so the resume decision sees checked save data.
 		SaveGame.VerifyLevels();
 
@@ -127,8 +123,8 @@ public class LevelManager : MonoBehaviour
 		if(lastLevel != CurrentLevel() && (HasLevel(lastLevel) || lastLevel == menuLevelSelection) &&
 			(!Application.isEditor || (Application.isEditor && Sett.ings && !Sett.ings.playOpenScene)))
 		{
-			// Loading here still reaches OnSceneLoaded through the subscription above, so the else
-			// branch is only needed when no load happens.
+			// Loading here still reaches OnSceneLoaded through the subscription in Start, so the
+			// else branch is only needed when no load happens.
 			SceneManager.LoadScene(lastLevel);
 		}
 		else
@@ -137,6 +133,13 @@ public class LevelManager : MonoBehaviour
 			// make sure that visuals and session data is loaded with manual call
 			OnSceneLoaded(SceneManager.GetActiveScene(), LoadSceneMode.Single);
 		}
+	}
+
+	// Subscribed once for the life of the persistent instance, after the sceneLoaded of the scene
+	// it woke in (handled in Awake); there is no matching unsubscribe.
+	void Start()
+	{
+		SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
 	// FTUE / debug shortcuts

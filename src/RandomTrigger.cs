@@ -18,8 +18,7 @@ public class RandomTrigger : MonoBehaviour
 
 	void Start()
 	{
-		// The first trigger comes this many seconds after scene time zero, not after Start.
-		nextTriggerTime = minMaxWaitTime.x + Random.value * (minMaxWaitTime.y - minMaxWaitTime.x);
+		nextTriggerTime = Time.time + minMaxWaitTime.x + Random.value * (minMaxWaitTime.y - minMaxWaitTime.x);
 	}
 
 	void Update()

@@ -38,6 +38,8 @@ public class TriggerRotate : TriggerBehaviour
     private void Start()
     {
         currentAngle = MathFloat.ClampAngle(currentAngle, 0.5f * -maxAngles, 0.5f * maxAngles, MathFloat.WrapAngle(spriteAngle + (360f - maxAnglesBase)));
+        // Into the turn of the limits Update clamps to, so the first drag doesn't snap to a limit.
+        currentAngle += 360f * Mathf.Round((spriteAngle + (360f - maxAnglesBase) - currentAngle) / 360f);
         transform.rotation = Quaternion.AngleAxis(currentAngle, Vector3.forward);
         SetCurrentValueBasedOnRotation();
         if (sendValueOnEnable)

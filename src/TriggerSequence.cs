@@ -17,9 +17,9 @@ public class TriggerSequence : TriggerBehaviour
     {
         if (!loop && tapsBeforeStart > 0)
         {
-            // Example: tapsBeforeStart 2 sets -2, so taps one and two return false and tap three
+            // Example: tapsBeforeStart 2 sets -3, so taps one and two return false and tap three
             // fires event 0.
-            currentEvent = - tapsBeforeStart;
+            currentEvent = - tapsBeforeStart - 1;
         }
     }
         public override bool TriggerQuickTap()

@@ -419,6 +419,28 @@ namespace UnityEngine
 			return copy;
 		}
 
+		// As Unity's serialiser does for a new component: serialised fields left null become empty strings,
+		// empty arrays and lists, and new [Serializable] objects (UnityEvents among them).
+		internal static void FillSerialized(object o, int depth)
+		{
+			for (Type t = o.GetType(); t != null && t.Assembly != stubs && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(AllInstance))
+				{
+					if (f.GetValue(o) != null || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (depth < 7 && ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false))
+					{
+						object v = New(ft);
+						if (ft.Assembly != stubs) FillSerialized(v, depth + 1);
+						f.SetValue(o, v);
+					}
+				}
+		}
+
 		static object New(Type t)
 		{
 			return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null

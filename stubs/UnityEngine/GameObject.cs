@@ -75,6 +75,7 @@ namespace UnityEngine
 				return null;
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Engine.FillSerialized(c, 0);
 			Attach(c);
 			Engine.SyncComponent(c);
 			return c;

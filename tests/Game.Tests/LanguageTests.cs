@@ -1,0 +1,80 @@
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+
+// A second start of the game on the same data folder: the game's statics back at their start values,
+// the stand-ins cleared, and (as in a new process) no storage handed to the localisation library yet.
+sealed class SecondStart : GameTest
+{
+	public static void On(string folder)
+	{
+		new SecondStart();
+		Host.SetDataFolder(folder);
+		PersistentStorage.mStorage = null;
+	}
+}
+
+// J6: choosing a language in the settings, and the localisation settings stored through the game's storage.
+public class LanguageTests : GameTest
+{
+	public LanguageTests() { PersistentStorage.mStorage = null; }
+
+	// Starts in the level selection and opens the settings' language panel; returns the label of its button.
+	static Text OpenLanguagePanel()
+	{
+		Scenes.RegisterAll();
+		Host.LoadScene(LevelManager.menuLevelSelection);
+		Host.Step(2);
+		Click("SettingsButton");
+		Click("ChangeLanguageButton");
+		Assert.True(Scenes.Find("LanguagePanel").activeInHierarchy);
+		return Scenes.Find("ChangeLanguageButton").transform.Find("Label").GetComponent<Text>();
+	}
+
+	static void Click(string button)
+	{
+		Scenes.Find(button).GetComponent<Button>().onClick.Invoke();
+		Host.Step(2);
+	}
+
+	[Fact]
+	public void ChosenLanguageShowsAtOnceAndAgainAfterARestart()
+	{
+		Text label = OpenLanguagePanel();
+		Assert.Equal("Change language", label.text);
+		Click("Chinese (Simplified)");
+
+		Assert.Equal("更改语言", label.text);
+		Assert.False(Scenes.Find("LanguagePanel").activeInHierarchy);
+		Assert.Equal("Chinese (Simplified)", PlayerPrefs.GetString("I2 Language", ""));
+
+		SecondStart.On(Host.dataFolder);
+		Assert.Equal("更改语言", OpenLanguagePanel().text);
+		Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void LongSettingsAreStoredInPartsAndReadBackWhole()
+	{
+		I2CustomPersistentStorage storage = new I2CustomPersistentStorage();
+		string value = new string('a', 8000) + new string('b', 8000) + "c";
+		storage.SetSetting_String("Terms", value);
+		Assert.Equal("[I2split]3", PlayerPrefs.GetString("Terms", ""));
+		Assert.Equal("c", PlayerPrefs.GetString("[I2split]2Terms", ""));
+
+		SecondStart.On(Host.dataFolder);
+		Assert.Equal(value, storage.GetSetting_String("Terms", ""));
+
+		storage.DeleteSetting("Terms");
+		Assert.False(storage.HasSetting("Terms"));
+		Assert.False(PlayerPrefs.HasKey("[I2split]0Terms"));
+		Assert.False(PlayerPrefs.HasKey("[I2split]2Terms"));
+
+		PlayerPrefs.SetString("Broken", "[I2split]x");
+		Assert.Equal("fallback", storage.GetSetting_String("Broken", "fallback"));
+		Assert.Single(Host.errors);
+	}
+}
