@@ -30,7 +30,7 @@ public class AchievementTests : GameTest
 	}
 
 	[Fact]
-	public void CompletingATheme()
+	public void CompletingAThemeReachesSteam()
 	{
 		Scenes.RegisterAll();
 		Host.LoadScene("SnowTutorial");

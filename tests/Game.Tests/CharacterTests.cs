@@ -18,16 +18,15 @@ static class CharacterTestsParts
 		Character c = go.AddComponent<Character>();
 		c.animator = go.GetComponent<Animator>();
 		Host.SetAnimatorClips(c.animator, states.Select(s => (s, 1f)).ToArray());
-		SpriteRenderer[] parts = new SpriteRenderer[6];
-		string[] names = { "Head", "Body", "ArmL", "ArmR", "LegL", "LegR" };
-		for (int i = 0; i < 6; i++)
+		SpriteRenderer Part(string part)
 		{
-			GameObject part = new GameObject(names[i]);
-			part.transform.SetParent(go.transform, false);
-			parts[i] = part.AddComponent<SpriteRenderer>();
-			parts[i].sprite = Sprite.Placeholder(names[i], new Vector2(0.2f, 0.2f));
+			GameObject p = new GameObject(part);
+			p.transform.SetParent(go.transform, false);
+			SpriteRenderer r = p.AddComponent<SpriteRenderer>();
+			r.sprite = Sprite.Placeholder(part, new Vector2(0.2f, 0.2f));
+			return r;
 		}
-		c.head = parts[0]; c.body = parts[1]; c.armL = parts[2]; c.armR = parts[3]; c.legL = parts[4]; c.legR = parts[5];
+		c.head = Part("Head"); c.body = Part("Body"); c.armL = Part("ArmL"); c.armR = Part("ArmR"); c.legL = Part("LegL"); c.legR = Part("LegR");
 		return c;
 	}
 

@@ -62,9 +62,10 @@ public class SoundTests : GameTest
 		Assert.True(Vector3.Distance(new Vector3(3f, 2f, -10f), played.transform.position) < 0.001f);
 		Assert.Equal(0.5f, played.volume, 3);
 
-		string folder = Host.dataFolder;
-		SecondStart.On(folder);
-		Assert.Equal(0.5f, SoundManager.GetVolume());
+		SecondStart.On(Host.dataFolder);
+		SoundTestsBuilder.Load();
+		SoundTestsBuilder.Tap(new Vector3(3f, 2f, 0f));
+		Assert.Equal(0.5f, Assert.Single(SoundTestsBuilder.Playing()).volume, 3);
 		Assert.Empty(Host.errors);
 	}
 
@@ -92,6 +93,7 @@ public class SoundTests : GameTest
 		Assert.Equal(0.4f, Assert.Single(SoundTestsBuilder.Playing()).volume, 3);
 		Assert.Equal(new[] { "Tap1", "Tap2" }, SoundManager.GetAllClips(new Sound("Tap", true)).Select(c => c.name));
 		Assert.Empty(SoundManager.GetAllClips(new Sound("Tap", false)));
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]

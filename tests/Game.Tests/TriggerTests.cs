@@ -5,15 +5,16 @@ using UnityEngine.Events;
 using UnityHost;
 using Xunit;
 using static TriggerTestsLevel;
+using Object = UnityEngine.Object;
 
 // A level scene as a designer lays one out for its scene objects: the camera with its controls, the
 // interaction manager with its tap smoke, the sound manager; then the objects under test. Pointer
 // input goes through the mouse at world points.
 static class TriggerTestsLevel
 {
-	public static void Load(Action objects, string scene = "Level")
+	public static void Load(Action objects)
 	{
-		Host.RegisterScene(scene, () =>
+		Host.RegisterScene("Level", () =>
 		{
 			GameObject cam = new GameObject("Main Camera");
 			cam.transform.position = new Vector3(0f, 0f, -10f);
@@ -27,7 +28,7 @@ static class TriggerTestsLevel
 			new GameObject("SoundManager").AddComponent<SoundManager>().clips = new[] { AudioClip.Placeholder("Tap", 0.2f) };
 			objects();
 		});
-		Host.LoadScene(scene);
+		Host.LoadScene("Level");
 	}
 
 	// An object with a placeholder sprite of the given size and a trigger (its collider comes with it).
@@ -87,9 +88,9 @@ public class TriggerTests : GameTest
 		Assert.Null(sign.GetComponent<Rotator>());
 
 		Tap(3f, 2f);
-		SpriteSwapAnimator puff = UnityEngine.Object.FindObjectsOfType<SpriteSwapAnimator>().Single(a => a.playing);
+		SpriteSwapAnimator puff = Object.FindObjectsOfType<SpriteSwapAnimator>().Single(a => a.playing);
 		Assert.True(Vector3.Distance(new Vector3(3f, 2f, 0f), puff.transform.position) < 1e-3f);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "Tap");
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "Tap");
 	}
 
 	// Slip: InteractionManager.CheckTriggerUp left its loop at the first destroyed trigger.
@@ -113,7 +114,7 @@ public class TriggerTests : GameTest
 		Press(1f, 0f);
 		Point(1f, 1f);
 		Host.RunSeconds(1.2f);
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<TriggerDestroy>());
+		Assert.Empty(Object.FindObjectsOfType<TriggerDestroy>());
 		Assert.Equal(0.5f, lever.currentValue, 2);
 
 		Release();
@@ -152,6 +153,7 @@ public class TriggerTests : GameTest
 		Tap(0f, 0f);
 		Assert.Equal(1f, door.currentValue);
 	}
+
 	// Slip: with tapsBeforeStart 2 the first event came on the second tap.
 	[Fact]
 	public void SequenceStaysSilentForItsTapsBeforeStartAndALoopIgnoresThem()
@@ -232,9 +234,9 @@ public class TriggerTests : GameTest
 		Host.Step();
 
 		Tap(2f, 0f);
-		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Splash"));
+		Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Splash"));
 		Tap(-1f, 1f);
-		Transform copy = UnityEngine.Object.FindObjectsOfType<Transform>().Single(t => t.name.StartsWith("Splash") && t.gameObject.activeSelf);
+		Transform copy = Object.FindObjectsOfType<Transform>().Single(t => t.name.StartsWith("Splash") && t.gameObject.activeSelf);
 		Assert.True(Vector3.Distance(new Vector3(-1f, 1f, 0f), copy.position) < 1e-3f);
 	}
 
@@ -271,6 +273,7 @@ public class TriggerTests : GameTest
 		Assert.Equal(45f, Angle(knob), 1);
 		Assert.Null(knob.GetComponent<Rotator>());
 	}
+
 	// A looping sprite swap wraps after its end event; a once-only toggle shows its hidden object once;
 	// script events fire on press and on release, the press once only.
 	[Fact]

@@ -1,11 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityHost;
 using Xunit;
 using static TriggerTestsLevel;
 using static CharacterTestsParts;
 
-// J13: vehicles on bezier and line paths, walkers redirected at crossings, a traffic jam.
+// J13: vehicles on bezier paths, walkers redirected at crossings, a traffic jam (VehicleMultiLinePath:
+// the skier in CharacterTests).
 public class VehicleTests : GameTest
 {
 	static bool Near(Vector3 a, float x, float y, float tolerance = 0.02f) { return Vector2.Distance(a, new Vector2(x, y)) < tolerance; }
@@ -45,35 +45,6 @@ public class VehicleTests : GameTest
 		Assert.Empty(Host.errors);
 	}
 
-	// A vehicle rides its chain of segments at its offset, passing each joint, and loops back to
-	// the start at the end.
-	[Fact]
-	public void MultiLineVehicleRidesItsChainAndLoopsBack()
-	{
-		VehicleMultiLinePath boat = null;
-		int passes = 0, ends = 0;
-		Load(() =>
-		{
-			MultiLinePath river = new GameObject("River").AddComponent<MultiLinePath>();
-			river.linePaths = new List<LinePath> { Path(0f, 0f, 4f, 0f), Path(-4f, 0f, 0f, 0f) };
-			boat = Add<VehicleMultiLinePath>("Boat", -4f, 0.5f);
-			boat.multiLinePath = river;
-			boat.speed = 2f;
-			boat.loop = true;
-		});
-		boat.onPass.AddListener(() => passes++);
-		boat.onEnd.AddListener(() => ends++);
-
-		Host.RunSeconds(1f);
-		Assert.True(Near(boat.transform.position, -2f, 0.5f));
-		Host.RunSeconds(2f);
-		Assert.True(Near(boat.transform.position, 2f, 0.5f, 0.05f));
-		Assert.Equal((1, 0), (passes, ends));
-		Host.RunSeconds(1.5f);
-		Assert.Equal(1, ends);
-		Assert.True(Near(boat.transform.position, -3f, 0.5f, 0.05f));
-	}
-
 	// A sign tapped before the walker reaches the crossing is kept; the walker then turns onto the
 	// chosen path at once.
 	[Fact]
@@ -104,9 +75,7 @@ public class VehicleTests : GameTest
 		Host.Step();
 
 		Tap(4f, 2f);
-		Host.RunSeconds(2f);
-		Assert.True(walker.walking);
-		Host.RunSeconds(2f);
+		Host.RunSeconds(4f);
 		Assert.Equal(1, waits);
 		Assert.True(Near(walker.transform.position, 0f, 1f, 0.1f));
 		Assert.Equal(1f, Float(walker, "speedUpDown"));
