@@ -58,9 +58,9 @@ public static class Scenes
 
 	/// <summary>
 	/// A theme level: camera "Main Camera" with CameraControls, the managers every scene holds,
-	/// "InteractionManager" (tap smoke prefab), "SoundManager", "LevelResources" and the first
-	/// targetCount targets of targetNames ("Monkey", "Parrot", "Snake", ...). name: the scene it is
-	/// registered as.
+	/// "InteractionManager" (tap smoke prefab), "SoundManager", "LevelResources", the first
+	/// targetCount targets of targetNames ("Monkey", "Parrot", "Snake", ...) and "CustomTargetInterface".
+	/// name: the scene it is registered as.
 	/// </summary>
 	public static void Level(string name, int targetCount = 3)
 	{
@@ -72,6 +72,10 @@ public static class Scenes
 
 		for (int i = 0; i < targetCount; i++)
 			Target(targetNames[i], targetPositions[i]);
+
+		// spawns a custom target set's targets from prefabs named like targetNames
+		new GameObject("CustomTargetInterface").AddComponent<CustomTargetInterface>().customTargetPrefabs =
+			Array.ConvertAll(targetNames, n => { GameObject go = Target(n, Vector3.zero).gameObject; Host.MakePrefab(go); return go; });
 	}
 
 	// A findable: collider and placeholder sprite of 1.5 x 1.5 units, its found sound named after it.
@@ -459,6 +463,9 @@ public static class Scenes
 		}
 		menu.iAPLevelButtons = iapButtons.ToArray();
 		LevelButton("ComingSoon", Rect("Future", scroller.content), true);
+		// the sets side by side, where the horizontal layout group puts them
+		for (int i = 0; i < scroller.content.childCount; i++)
+			((RectTransform)scroller.content.GetChild(i)).anchoredPosition = new Vector2(i * 1000f, 0f);
 		menu.levelSelectionFirstSelected = Find(scroller.transform, LevelManager.levelSequence[0]).gameObject;
 
 		menu.settingsPanel = Settings(root);

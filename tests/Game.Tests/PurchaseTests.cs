@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+using Menu = LevelSelectionTestsHelpers;
+
+// J7: the Beach pack, sold as Steam DLC, and the purchase panel of the level selection.
+public class PurchaseTests : GameTest
+{
+	[Fact]
+	public void BeachShowsItsPreviewAndThePanelPointsToSteam()
+	{
+		Menu.Start(LevelManager.menuLevelSelection);
+		Assert.True(LevelManager.IsLockedContent("Beach"));
+		Assert.True(Scenes.Find("BeachPreview").activeSelf);
+		Assert.False(Scenes.Find("Beach").activeSelf);
+
+		Menu.Click("UnlockButton");
+		Host.Step();
+		InAppPurchasePanel panel = LevelSelectionInterface.instance.inAppPurchasePanel;
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.True(panel.iapUnavailablePanel.activeSelf);
+		Assert.False(panel.iapAvailablePanel.activeSelf);
+		Assert.Equal("Interface/PurchasingUnavailableSteam", panel.iapUnavailableLabel.mTerm);
+		// the locked pack's picture, without its button
+		Assert.Equal(1, panel.themePreviewLocator.childCount);
+		Assert.Null(panel.themePreviewLocator.GetComponentInChildren<Button>());
+
+		// a restore finds nothing to restore
+		Menu.Click("RestoreButton");
+		Assert.True(panel.failedPanel.activeSelf);
+		Assert.Equal("There was nothing to restore.", panel.failedErrorLabel.text);
+		Assert.Contains("Error1", Menu.Playing());
+		Assert.True(LevelManager.IsLockedContent("Beach"));
+
+		Menu.Click("CloseButton");
+		Assert.False(panel.gameObject.activeSelf);
+		Assert.True(LevelSelectionInterface.instance.footer.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void InstalledDlcShowsThePack()
+	{
+		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
+		Menu.Start(LevelManager.menuLevelSelection);
+		Assert.False(LevelManager.IsLockedContent("Beach"));
+		Assert.False(Scenes.Find("BeachPreview").activeSelf);
+		Assert.True(Scenes.Find("Beach").activeSelf);
+		Assert.Equal(LevelSelectionInterface.instance.levelAvailable, Menu.Dot("BeachTutorial"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void DlcBoughtWhileThePanelIsOpenIsRestoredAndRemembered()
+	{
+		Menu.Start(LevelManager.menuLevelSelection);
+		Menu.Click("UnlockButton");
+		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
+		Menu.Click("RestoreButton");
+		Assert.True(LevelSelectionInterface.instance.inAppPurchasePanel.successfulPanel.activeSelf);
+		Assert.True(Scenes.Find("Beach").activeSelf);
+
+		// the restored purchase stays when Steam no longer reports the DLC
+		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, false);
+		Assert.False(LevelManager.IsLockedContent("Beach"));
+		Assert.Empty(Host.errors);
+	}
+}
