@@ -1,13 +1,15 @@
-// Host surface of the Unity stand-in (not Unity's): reset, data folder, scenes, prefabs, frame steps, input, screen and platform.
+// Host surface of the stand-ins (not Unity's, nor the libraries'): reset, data folder, scenes, prefabs, frame steps, input, screen, platform, animators, controllers, Steam DLC.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Rewired;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace UnityHost
 {
-	public static partial class Host
+	public static class Host
 	{
 		public static bool verboseLog;                                   // Debug.Log/LogWarning reach the console (kept by Reset)
 		public static readonly List<string> errors = new List<string>();     // Debug.LogError/LogException messages
@@ -32,7 +34,6 @@ namespace UnityHost
 		public static string deviceModel = "Desktop PC";
 		public static bool touchSupported;
 
-		public static int frame { get { return Time.frameCount; } }
 
 		// Live objects get OnDisable/OnDestroy, then every scene, object, registration, routine, time, input and
 		// setting is cleared. The data folder defaults to a new temporary folder.
@@ -123,6 +124,124 @@ namespace UnityHost
 			Application.m_Platform = p;
 			Application.m_Mobile = isMobile;
 			touchSupported = isMobile;
+		}
+
+		// ---- animation, cursor and random: animator controllers ----
+		// Gives the animator a controller whose states are these clips (name, length in seconds).
+		public static void SetAnimatorClips(Animator animator, params (string name, float length)[] clips)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			controller.name = animator.name;
+			List<AnimationClip> list = new List<AnimationClip>();
+			foreach ((string name, float length) c in clips)
+			{
+				AnimationClip clip = new AnimationClip();
+				clip.name = c.name;
+				clip.length = c.length;
+				list.Add(clip);
+			}
+			controller.animationClips = list.ToArray();
+			animator.runtimeAnimatorController = controller;
+		}
+
+		// The state the animator plays (null if none) and its normalized time (1 = one clip length played).
+		public static (string state, float normalizedTime) GetAnimatorState(Animator animator)
+		{
+			AnimationClip c = animator.currentState;
+			if (c == null) return (null, 0f);
+			return (c.name, c.length > 0f ? animator.stateTime / c.length : 0f);
+		}
+
+		// A float parameter last set through Animator.SetFloat (0 if never set).
+		public static float GetAnimatorFloat(Animator animator, string name)
+		{
+			float v;
+			return animator.floats.TryGetValue(name, out v) ? v : 0f;
+		}
+
+
+		// Clears the statics of this part; Host.Reset calls it.
+		internal static void ResetU2()
+		{
+			UnityEngine.Random.InitState(System.Environment.TickCount);
+			Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+			Cursor.visible = true;
+			Gizmos.color = Color.white;
+		}
+
+		// ---- UI: whether the pointer is over UI ----
+		internal static bool pointerOverUI;
+
+		// EventSystem.IsPointerOverGameObject answers this until set again.
+		public static void SetPointerOverUI(bool over) { pointerOverUI = over; }
+
+		// Clears the UI statics; Host.Reset calls it.
+		internal static void ResetUI()
+		{
+			pointerOverUI = false;
+			UnityEngine.EventSystems.EventSystem.ResetAll();
+		}
+
+		// ---- Rewired stand-in: the host presses actions and plugs controllers ----
+		// Pressed or released from the next frame on (GetButtonDown/Up true in that frame only).
+		public static void SetButton(string action, bool down)
+		{
+			ReInput.players.player.SetButton(action, down);
+		}
+
+		// Read by GetAxis and GetAxisRaw until set again (Host.SetAxis is Unity's Input.GetAxis).
+		public static void SetActionAxis(string action, float value)
+		{
+			ReInput.players.player.axes[action] = value;
+		}
+
+		public static Controller PlugJoystick()
+		{
+			Controller joystick = new Controller(ControllerType.Joystick);
+			ReInput.controllers.all.Add(joystick);
+			return joystick;
+		}
+
+
+		// The first controller of that type becomes the last active one; the changed delegates fire if it is another one.
+		public static void SetLastActiveController(ControllerType type)
+		{
+			ReInput.controllers.SetLastActive(ReInput.controllers.GetControllers(type)[0]);
+		}
+
+		// Back to keyboard and mouse only, nothing pressed, no delegates (the mouse is the last active controller).
+		public static void ResetRewired()
+		{
+			ReInput.players.player.buttons.Clear();
+			ReInput.players.player.axes.Clear();
+			ReInput.controllers.Clear();
+		}
+
+		// ---- Steamworks stand-in: DLC ownership (only a test's own call installs one) and a clean client between runs ----
+		public static void SetDlcInstalled(uint appId, bool installed)
+		{
+			if (installed) SteamApps.installedDlc.Add(appId);
+			else SteamApps.installedDlc.Remove(appId);
+		}
+
+		// Not started, no callbacks, no achievements, no DLC.
+		public static void ResetSteam()
+		{
+			SteamAPI.running = false;
+			SteamAPI.callbacks.Clear();
+			SteamAPI.pending.Clear();
+			SteamClient.warningHook = null;
+			SteamApps.installedDlc.Clear();
+			SteamUserStats.achieved.Clear();
+			SteamUserStats.unstored.Clear();
+		}
+
+		// ---- I2 Localization replacement: forget the chosen language between runs ----
+		// No language chosen, data file re-read, no listeners and, as in a new process, no storage handed over.
+		public static void ResetLocalization()
+		{
+			I2.Loc.LocalizationManager.Reset();
+			I2.Loc.PersistentStorage.mStorage = null;
 		}
 	}
 }

@@ -63,7 +63,7 @@ public class AchievementTests : GameTest
 		Assert.Contains("forestthemecompleted", Pending());
 
 		// next start, with Steam: the stats are asked for at start and arrive in a later frame
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		Host.RegisterScene("Menu-Boot", () =>
 		{
 			new GameObject("AchievementManager").AddComponent<AchievementManager>();

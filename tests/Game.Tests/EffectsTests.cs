@@ -62,7 +62,7 @@ public class EffectsTests : GameTest
 		Scenes.Find("BrightnessSlider").GetComponent<Slider>().value = 0.5f;
 		Assert.Equal(0.625f, PlayerPrefs.GetFloat("Brightness", 1f), 4);
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		Scenes.RegisterAll();
 		Host.LoadScene(LevelManager.menuLevelSelection);
 		Host.Step(2);

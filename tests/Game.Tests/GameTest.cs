@@ -19,7 +19,20 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Host.Reset();
+		Start(null);
+	}
+
+	/// <summary>
+	/// A second start of the game, as a new process would make it, on the data folder of the first.
+	/// </summary>
+	public static void SecondStart()
+	{
+		Start(Host.dataFolder);
+	}
+
+	static void Start(string dataFolder)
+	{
+		Host.Reset(dataFolder);
 		if (statics == null)
 		{
 			statics = new List<KeyValuePair<FieldInfo, object>>();

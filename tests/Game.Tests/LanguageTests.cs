@@ -4,23 +4,9 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// A second start of the game on the same data folder: the game's statics back at their start values,
-// the stand-ins cleared, and (as in a new process) no storage handed to the localisation library yet.
-sealed class SecondStart : GameTest
-{
-	public static void On(string folder)
-	{
-		new SecondStart();
-		Host.SetDataFolder(folder);
-		PersistentStorage.mStorage = null;
-	}
-}
-
 // J6: choosing a language in the settings, and the localisation settings stored through the game's storage.
 public class LanguageTests : GameTest
 {
-	public LanguageTests() { PersistentStorage.mStorage = null; }
-
 	// Starts in the level selection and opens the settings' language panel; returns the label of its button.
 	static Text OpenLanguagePanel()
 	{
@@ -50,7 +36,7 @@ public class LanguageTests : GameTest
 		Assert.False(Scenes.Find("LanguagePanel").activeInHierarchy);
 		Assert.Equal("Chinese (Simplified)", PlayerPrefs.GetString("I2 Language", ""));
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		Assert.Equal("更改语言", OpenLanguagePanel().text);
 		Assert.Equal("zh-CN", LocalizationManager.CurrentLanguageCode);
 		Assert.Empty(Host.errors);
@@ -65,7 +51,7 @@ public class LanguageTests : GameTest
 		Assert.Equal("[I2split]3", PlayerPrefs.GetString("Terms", ""));
 		Assert.Equal("c", PlayerPrefs.GetString("[I2split]2Terms", ""));
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		Assert.Equal(value, storage.GetSetting_String("Terms", ""));
 
 		storage.DeleteSetting("Terms");

@@ -46,7 +46,7 @@ public class ProgressionTests : GameTest
 		Assert.Empty(Host.errors);
 
 		// a second start resumes in the level saved last
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		FindTargetsTestsPlay.Start("JungleTutorial");
 		Assert.Equal("Jungle", LevelManager.CurrentLevel());
 		Assert.True(FindTargetsTestsPlay.Target("Monkey") != null && !FindTargetsTestsPlay.Target("Monkey").wasFound);
@@ -129,7 +129,7 @@ public class ProgressionTests : GameTest
 		Assert.Equal(LevelManager.menuCredits, LevelManager.levelToLoadAfterInBetween);
 		Assert.Empty(Host.errors);
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		FindTargetsTestsPlay.Start("JungleTutorial");
 		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 		Assert.Empty(Host.errors);

@@ -48,7 +48,7 @@ public class SaveGameTests : GameTest
 		foreach (string file in new[] { "targets.data", "sessions.data", "achievements.data" })
 			Assert.True(File.Exists(DataFile(file)), file);
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		Assert.True(SaveGame.HasAchievementData("forestthemecompleted"));
 		FindTargetsTestsPlay.Start("JungleTutorial");
 		Assert.True(FindTargetsTestsPlay.Target("Monkey").wasFound);

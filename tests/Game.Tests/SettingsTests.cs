@@ -47,10 +47,7 @@ public class SettingsTests : GameTest
 		Host.Step();
 		Assert.True(ZoomOneNotch() < defaultZoom - 0.1f);
 
-		// a restart on the same data folder: a fresh test object puts the game's statics back
-		string folder = Host.dataFolder;
-		new SettingsTests().Dispose();
-		Host.Reset(folder);
+		SecondStart();
 		Menu.Start("JungleTutorial");
 		Host.RunSeconds(1f);
 		settings = OpenSettings();

@@ -62,7 +62,7 @@ public class SoundTests : GameTest
 		Assert.True(Vector3.Distance(new Vector3(3f, 2f, -10f), played.transform.position) < 0.001f);
 		Assert.Equal(0.5f, played.volume, 3);
 
-		SecondStart.On(Host.dataFolder);
+		SecondStart();
 		SoundTestsBuilder.Load();
 		SoundTestsBuilder.Tap(new Vector3(3f, 2f, 0f));
 		Assert.Equal(0.5f, Assert.Single(SoundTestsBuilder.Playing()).volume, 3);
