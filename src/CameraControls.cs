@@ -2,7 +2,7 @@ using UnityEngine;
 using Rewired;
 
 /// <summary>
-/// Pans and zooms the level camera with a pointer drag, pinch, the mouse wheel or a controller,
+/// Pans and zooms the level camera with a pointer drag, the mouse wheel or a controller,
 /// inside the level's bounds. With a controller the cursor stays in the middle of the screen
 /// while the camera can move and leaves the middle only where the bounds stop the camera.
 /// </summary>
@@ -36,7 +36,6 @@ public class CameraControls : MonoBehaviour
 	private bool waitForInteraction;
 	private float scrollSensitivity;
 	private bool invertMoveDirection;
-	private float lastPinchDistance;
 	// Where the controller cursor points, in world units from the camera's centre.
 	private Vector2 cursorOffset;
 	private Vector2 cursorTarget;
@@ -132,22 +131,9 @@ public class CameraControls : MonoBehaviour
 		if(!Inp.ut.any)
 			isDragging = false;
 
-		if(isDragging && Inp.ut.touchCount >= 2)
-		{
-			// Pinch: the view shrinks as the two fingers part.
-			float pinchDistance = (Inp.ut.GetTouch(0).position - Inp.ut.GetTouch(1).position).magnitude;
-			if(lastPinchDistance > 0f)
-				cam.orthographicSize *= lastPinchDistance / pinchDistance;
-			lastPinchDistance = pinchDistance;
-		}
-		else
-		{
-			lastPinchDistance = 0f;
-
-			// The level follows the pointer.
-			if(isDragging)
-				transform.position -= (Vector3)(Inp.ut.firstDeltaPosition * worldPerPixel);
-		}
+		// The level follows the pointer.
+		if(isDragging)
+			transform.position -= (Vector3)(Inp.ut.firstDeltaPosition * worldPerPixel);
 
 		// Each notch up zooms in by the scroll sensitivity (0.2 makes the view 20% smaller).
 		float scroll = Input.mouseScrollDelta.y;
