@@ -15,7 +15,6 @@ public static class InAppPurchaseManager
 	// AppID in SteamManager.
 	public const int beachDlcAppId = 1;
 
-	static Action<string> onInitialised;
 	static Action<string> onPurchaseSucceeded;
 	static Action<string> onPurchaseFailed;
 
@@ -24,12 +23,9 @@ public static class InAppPurchaseManager
 	public static bool purchasingInitialised { get { return false; } }
 	public static bool purchasingInitialising { get { return false; } }
 
+	// Steam has no store to initialise, so nothing is ever reported to these callbacks.
 	public static void RegisterInitialiseEvent(Action<string> callback, bool register)
 	{
-		if (register)
-			onInitialised += callback;
-		else
-			onInitialised -= callback;
 	}
 
 	/// <summary>

@@ -139,7 +139,7 @@ namespace I2.Loc
 			return (i < 0 ? language : language.Substring(0, i)).Trim();
 		}
 
-		// Host.ResetLocalization: no language chosen, no sources, no listeners (the storage stays).
+		// Host.ResetLocalization: no language chosen, no sources, no listeners (the host also takes back the storage).
 		internal static void Reset()
 		{
 			mCurrentLanguage = null;

@@ -56,7 +56,7 @@ namespace UnityHost
 			folder = null;
 			if (dataFolder != null) SetDataFolder(dataFolder);
 			else PlayerPrefs.Load();
-			ResetU2();
+			ResetGraphics();
 			ResetUI();
 			ResetRewired();
 			ResetSteam();
@@ -105,7 +105,6 @@ namespace UnityHost
 		public static void SetMouseButton(int button, bool down) { Input.Set(Input.mouseButtons, button, down); }
 		public static void SetMousePosition(Vector3 p) { Input.mousePos = p; }
 		public static void SetMouseScroll(Vector2 delta) { Input.scroll = delta; }   // for the next frame only
-		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 
 		// Replaces the touches; after each frame Began/Moved become Stationary and Ended/Canceled ones are removed.
 		public static void SetTouches(params Touch[] touches)
@@ -126,7 +125,7 @@ namespace UnityHost
 			touchSupported = isMobile;
 		}
 
-		// ---- animation, cursor and random: animator controllers ----
+		// ---- animators, and the random, cursor and gizmo state ----
 		// Gives the animator a controller whose states are these clips (name, length in seconds).
 		public static void SetAnimatorClips(Animator animator, params (string name, float length)[] clips)
 		{
@@ -161,7 +160,7 @@ namespace UnityHost
 
 
 		// Clears the statics of this part; Host.Reset calls it.
-		internal static void ResetU2()
+		internal static void ResetGraphics()
 		{
 			UnityEngine.Random.InitState(System.Environment.TickCount);
 			Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
@@ -189,7 +188,7 @@ namespace UnityHost
 			ReInput.players.player.SetButton(action, down);
 		}
 
-		// Read by GetAxis and GetAxisRaw until set again (Host.SetAxis is Unity's Input.GetAxis).
+		// Read by GetAxis and GetAxisRaw until set again.
 		public static void SetActionAxis(string action, float value)
 		{
 			ReInput.players.player.axes[action] = value;

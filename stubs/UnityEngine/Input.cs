@@ -30,7 +30,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<KeyCode, Button> keys = new Dictionary<KeyCode, Button>();
 		internal static readonly Dictionary<int, Button> mouseButtons = new Dictionary<int, Button>();
 		internal static readonly List<Touch> touchList = new List<Touch>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Vector3 mousePos;
 		internal static Vector2 scroll;
 
@@ -64,7 +63,6 @@ namespace UnityEngine
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 
-		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 
 		// A key or a mouse button is held.
 		public static bool anyKey
@@ -98,7 +96,6 @@ namespace UnityEngine
 			keys.Clear();
 			mouseButtons.Clear();
 			touchList.Clear();
-			axes.Clear();
 			mousePos = Vector3.zero;
 			scroll = Vector2.zero;
 		}

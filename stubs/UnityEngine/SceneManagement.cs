@@ -20,15 +20,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 
 		public string name { get { return data?.name; } }
-		public bool isLoaded { get { return data != null && data.loaded; } }
-
-		public GameObject[] GetRootGameObjects()
-		{
-			var roots = new List<GameObject>();
-			foreach (GameObject go in Engine.objects)
-				if (go.m_Scene == data && data != null && go.transform.parent == null) roots.Add(go);
-			return roots.ToArray();
-		}
 	}
 
 	public static class SceneManager

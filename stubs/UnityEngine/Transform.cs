@@ -16,9 +16,7 @@ namespace UnityEngine
 		[NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
 
 		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -121,13 +119,7 @@ namespace UnityEngine
 			m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray()) child.SetParent(null);
-		}
 
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 	}

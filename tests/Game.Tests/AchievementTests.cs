@@ -20,27 +20,16 @@ public class AchievementTests : GameTest
 		return File.Exists(file) ? File.ReadAllText(file) : "";
 	}
 
-	static void Tap(Vector3 world)
-	{
-		Host.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-		Host.SetMouseButton(0, true);
-		Host.Step();
-		Host.SetMouseButton(0, false);
-		Host.Step();
-	}
-
 	[Fact]
 	public void CompletingAThemeReachesSteam()
 	{
-		Scenes.RegisterAll();
-		Host.LoadScene("SnowTutorial");
-		Host.RunSeconds(1f);
+		Play.Start("SnowTutorial");
 		foreach (string level in new[] { "SnowTutorial", "SnowSki", "SnowMountain" })
 		{
 			Assert.Equal(level, LevelManager.CurrentLevel());
 			Assert.False(OnSteam("snowthemecompleted"));
 			foreach (Findable target in Findable.targets.ToArray())
-				Tap(target.transform.position);
+				Play.Tap(target.transform.position);
 			Host.RunSeconds(6f);
 			LevelManager.LoadNextLevel();
 			Host.RunSeconds(2f);

@@ -1,6 +1,5 @@
 using UnityHost;
 using Xunit;
-using Menu = LevelSelectionTestsHelpers;
 
 // J19: the credits ("Menu-Credits"), where a tap on a person shows who they are.
 public class CreditsTests : GameTest
@@ -8,9 +7,8 @@ public class CreditsTests : GameTest
 	[Fact]
 	public void TapShowsNameAndRoleOnceUntilTheCircleIsGone()
 	{
-		Menu.Start(LevelManager.menuCredits);
-		Host.RunSeconds(1f);
-		Menu.Tap("Kim");
+		Play.Start(LevelManager.menuCredits);
+		Play.Tap("Kim");
 		Host.Step();
 		CreditsCircle circle = Scenes.Find("CreditsFeedback").GetComponentInChildren<CreditsCircle>();
 		Assert.NotNull(circle);
@@ -19,12 +17,12 @@ public class CreditsTests : GameTest
 		// over Kim, left of and above the middle of the screen
 		Assert.True(circle.panelToPosition.anchoredPosition.x < 0f && circle.panelToPosition.anchoredPosition.y > 0f);
 
-		Menu.Tap("Kim");
+		Play.Tap("Kim");
 		Assert.Equal(1, Scenes.Find("CreditsFeedback").transform.childCount);
 
 		Host.RunSeconds(5f);
 		Assert.Equal(0, Scenes.Find("CreditsFeedback").transform.childCount);
-		Menu.Tap("Kim");
+		Play.Tap("Kim");
 		Host.Step();
 		Assert.Equal(1, Scenes.Find("CreditsFeedback").transform.childCount);
 		Assert.Empty(Host.errors);

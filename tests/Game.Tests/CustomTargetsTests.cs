@@ -14,12 +14,12 @@ public class CustomTargetsTests : GameTest
 	[Fact]
 	public void ACustomSetIsSpawnedAndFound()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		JSONNode set = JSONNode.Parse(json);
 		for (int i = 0; i < set.Count; i++)
 			CustomTargetInterface.customFindables.Add(CustomFindableData.ConvertFromJSON((JSONObject)set[i]));
 		LevelManager.LoadCustomTargetsLevel("Jungle");
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 
 		Assert.Equal("Jungle", LevelManager.CurrentLevel());
 		Assert.Equal(new[] { "Frog", "Toucan" }, Findable.targets.ConvertAll(f => f.name).ToArray());
@@ -28,7 +28,7 @@ public class CustomTargetsTests : GameTest
 		Assert.Equal(new Vector3(2f, 1f, 0f), frog.transform.position);
 		Assert.Equal(9, frog.GetComponent<SpriteRenderer>().sortingOrder);
 
-		FindTargetsTestsPlay.Tap(frog.transform.position);
+		Play.Tap(frog.transform.position);
 		Assert.True(frog.wasFound);
 		Assert.True(CustomTargetInterface.customFindables[0].found);
 		Assert.False(Findable.targets[1].wasFound);
@@ -37,11 +37,11 @@ public class CustomTargetsTests : GameTest
 		Assert.True(frog.interfacePreview.checkmark.enabled);
 
 		// a second tap finds nothing more; the regular targets and levels are left as they were
-		FindTargetsTestsPlay.Tap(frog.transform.position);
+		Play.Tap(frog.transform.position);
 		Assert.Single(Object.FindObjectsOfType<FoundCircle>());
 		Assert.Equal(0, SaveGame.GetFindablesTotalCount("Jungle", Findable.Set.One));
 		Assert.False(SaveGame.HasLevelSessionData("Jungle") && SaveGame.GetLevelVisited("Jungle"));
-		Assert.Null(FindTargetsTestsPlay.SavedFound("Jungle", "Frog"));
+		Assert.Null(Play.SavedFound("Jungle", "Frog"));
 		Assert.Empty(Host.errors);
 	}
 

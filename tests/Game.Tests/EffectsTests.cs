@@ -10,12 +10,6 @@ using Xunit;
 // J16: screen fade, post-processing and brightness, cursor states, screenshots, water and rain near the camera.
 public class EffectsTests : GameTest
 {
-	static void Click(string button)
-	{
-		Scenes.Find(button).GetComponent<Button>().onClick.Invoke();
-		Host.Step(2);
-	}
-
 	[Fact]
 	public void ScreenFadeFadesOutThenInAndLoadsOrQuits()
 	{
@@ -46,27 +40,23 @@ public class EffectsTests : GameTest
 	public void SettingsCyclePostProcessingAndRememberBrightness()
 	{
 		FieldInfo material = typeof(OnRenderImageEffect).GetField("material", BindingFlags.NonPublic | BindingFlags.Instance);
-		Scenes.RegisterAll();
-		Host.LoadScene(LevelManager.menuLevelSelection);
-		Host.Step(2);
-		Click("SettingsButton");
+		Play.Start(LevelManager.menuLevelSelection);
+		Play.Click("SettingsButton");
 		OnRenderImageEffect effect = Camera.main.GetComponent<OnRenderImageEffect>();
 		foreach (string shader in new[] { "FluxMode", "NightMode", "NormalMode" })
 		{
-			Click("PostProcessingButton");
+			Play.Click("PostProcessingButton");
 			Assert.Equal("PostProcessing/" + shader, ((Material)material.GetValue(effect)).name);
 		}
-		Click("PostProcessingButton");
+		Play.Click("PostProcessingButton");
 		Assert.Equal(CameraPostProcessing.PostProcessingEffect.FluxMode, CameraPostProcessing.GetActiveEffect());
 
 		Scenes.Find("BrightnessSlider").GetComponent<Slider>().value = 0.5f;
 		Assert.Equal(0.625f, PlayerPrefs.GetFloat("Brightness", 1f), 4);
 
 		SecondStart();
-		Scenes.RegisterAll();
-		Host.LoadScene(LevelManager.menuLevelSelection);
-		Host.Step(2);
-		Click("SettingsButton");
+		Play.Start(LevelManager.menuLevelSelection);
+		Play.Click("SettingsButton");
 		Assert.Equal(0.5f, Scenes.Find("BrightnessSlider").GetComponent<Slider>().value, 4);
 		Assert.Equal("PostProcessing/FluxMode", ((Material)material.GetValue(Camera.main.GetComponent<OnRenderImageEffect>())).name);
 		Assert.Empty(Host.errors);
@@ -77,16 +67,15 @@ public class EffectsTests : GameTest
 	{
 		Host.PlugJoystick();
 		Host.SetLastActiveController(Rewired.ControllerType.Joystick);
-		InputTypeTestsBuilder.Start();
-		RawImage cursor = InputTypeTestsBuilder.controllerCursorImage;
+		Play.Start("JungleTutorial");
 		Host.SetButton("Tap", true);
 		Host.Step();
-		Assert.Equal("Pressed", cursor.texture.name);
+		Assert.Equal("Down", Play.ControllerCursorState());
 		Host.RunSeconds(0.5f);
-		Assert.Equal("LongPress", cursor.texture.name);
+		Assert.Equal("Hold", Play.ControllerCursorState());
 		Host.SetButton("Tap", false);
 		Host.Step();
-		Assert.Equal("Default", cursor.texture.name);
+		Assert.Equal("Default", Play.ControllerCursorState());
 		Assert.Empty(Host.errors);
 	}
 

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using UnityHost;
 using Xunit;
-using Menu = LevelSelectionTestsHelpers;
 
 // J18: the screens between levels ("Menu-InBetween").
 public class InBetweenTests : GameTest
@@ -12,15 +11,14 @@ public class InBetweenTests : GameTest
 	{
 		Host.SetPlatform(RuntimePlatform.IPhonePlayer, true);
 		Host.version = "1.1.0";
-		Menu.Start("Camping");
-		Host.RunSeconds(1f);
-		Menu.Click("MenuButton");
+		Play.Start("Camping");
+		Play.Click("MenuButton");
 		Host.RunSeconds(3f);
 		Assert.Equal(LevelManager.menuInBetween, LevelManager.CurrentLevel());
 		Assert.True(Scenes.Find("RatePanel").activeSelf);
 		Assert.False(Scenes.Find("GameCompletedPanel").activeSelf);
 
-		Menu.Click("FeedbackButton");
+		Play.Click("FeedbackButton");
 		string mail = Assert.Single(Host.openedUrls);
 		Assert.StartsWith("mailto:", mail);
 		Assert.Contains("1.1.0", mail);
@@ -33,39 +31,48 @@ public class InBetweenTests : GameTest
 		// asked once for this version
 		Host.LoadScene("Camping");
 		Host.RunSeconds(1f);
-		Menu.Click("MenuButton");
+		Play.Click("MenuButton");
 		Host.RunSeconds(3f);
 		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 		Assert.Empty(Host.errors);
 	}
 
+	// Finding the last targets of the whole set completes the game: the popup's button goes to the
+	// in-between screen, which offers the signup and continues to the credits; a later start opens the
+	// level selection.
 	[Fact]
 	public void GameCompletedPanelOffersSignupThenContinuesToTheCredits()
 	{
 		// everything found but the last level (the beach pack installed by this test)
 		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
 		SaveGame.ForceAllFoundUntilRequiredLevel("Islands");
-		Menu.Start("PirateShips");
-		Host.RunSeconds(1f);
+		Play.Start("PirateShips");
 		foreach (string target in Findable.targets.Select(f => f.name).ToArray())
-			Menu.Tap(target);
+			Play.Tap(target);
 		Host.RunSeconds(2f);
 		Assert.True(LevelProgressPopup.instance.gameCompletedPanel.activeSelf);
+		Assert.Equal("Interface/CompletedTheGame", LevelProgressPopup.instance.headerLabel.mTerm);
+		Assert.Equal(LevelManager.menuLevelSelection, SaveGame.GetLastLevel());
 
-		Menu.Click("NextLevelButton");
+		Play.Click("NextLevelButton");
 		Host.RunSeconds(3f);
 		Assert.Equal(LevelManager.menuInBetween, LevelManager.CurrentLevel());
 		Assert.True(Scenes.Find("GameCompletedPanel").activeSelf);
 		Assert.False(Scenes.Find("RatePanel").activeSelf);
 
-		Menu.Click("SignupButton");
+		Play.Click("SignupButton");
 		Assert.True(Scenes.Find("SignupAvailablePanel").activeSelf);
-		Menu.Click("SubscribeButton");
+		Play.Click("SubscribeButton");
 		Assert.Contains("subscribe", Assert.Single(Host.openedUrls));
 
 		Scenes.Find("GameCompletedPanel").transform.Find("ContinueButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Host.RunSeconds(3f);
 		Assert.Equal(LevelManager.menuCredits, LevelManager.CurrentLevel());
+		Assert.Empty(Host.errors);
+
+		SecondStart();
+		Play.Start("JungleTutorial");
+		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 		Assert.Empty(Host.errors);
 	}
 }

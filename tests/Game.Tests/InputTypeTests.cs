@@ -1,54 +1,24 @@
 using Rewired;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// Builds what a desktop start holds for input: the game's start, the system cursor and the controller cursor.
-static class InputTypeTestsBuilder
-{
-	public static CustomCursor cursor;
-	public static RawImage controllerCursorImage;
-
-	public static void Build()
-	{
-		new GameObject("ApplicationManager").AddComponent<ApplicationManager>();
-		cursor = new GameObject("CustomCursor").AddComponent<CustomCursor>();
-		cursor.cursors = new CustomCursor.CursorState[3];
-		string[] names = { "Default", "Pressed", "LongPress" };
-		for (int i = 0; i < names.Length; i++)
-			cursor.cursors[i] = new CustomCursor.CursorState { name = names[i], cursor = new Texture2D { name = names[i] } };
-		GameObject canvas = new GameObject("Interface");
-		canvas.AddComponent<Canvas>();
-		GameObject image = new GameObject("ControllerCursor");
-		image.transform.SetParent(canvas.transform, false);
-		controllerCursorImage = image.AddComponent<RawImage>();
-		canvas.AddComponent<ControllerCursor>().image = controllerCursorImage;
-	}
-
-	public static void Start()
-	{
-		Host.RegisterScene("Menu-LevelSelection", Build);
-		Host.LoadScene("Menu-LevelSelection");
-		Host.Step(2);
-	}
-}
-
-// J21: mouse, touch and controller input, each with its cursor.
+// J21: mouse, touch and controller input, each with its cursor (the system one, or the in-game
+// interface's controller cursor).
 public class InputTypeTests : GameTest
 {
 	static void AssertCursors(InputType type, bool systemCursor, bool controllerCursor)
 	{
 		Assert.Equal(type, ApplicationManager.currentInputType);
 		Assert.Equal(systemCursor, Cursor.visible);
-		Assert.Equal(controllerCursor, InputTypeTestsBuilder.controllerCursorImage.enabled);
+		Assert.Equal(controllerCursor, Play.ControllerCursor().enabled);
 	}
 
 	[Fact]
 	public void MouseThenTouchThenControllerEachShowItsCursor()
 	{
 		Host.touchSupported = true;
-		InputTypeTestsBuilder.Start();
+		Play.Start("JungleTutorial");
 		AssertCursors(InputType.MouseAndKeyboard, true, false);
 
 		Host.SetTouches(new Touch { fingerId = 0, position = new Vector2(100, 100), phase = TouchPhase.Began });
@@ -71,7 +41,7 @@ public class InputTypeTests : GameTest
 		Host.SetLastActiveController(ControllerType.Joystick);
 		Host.Step();
 		AssertCursors(InputType.Controller, false, true);
-		Assert.Equal("Default", InputTypeTestsBuilder.controllerCursorImage.texture.name);
+		Assert.Equal("Default", Play.ControllerCursorState());
 
 		Host.SetLastActiveController(ControllerType.Mouse);
 		Host.Step();
@@ -85,7 +55,7 @@ public class InputTypeTests : GameTest
 		PlayerPrefs.SetInt("AllowControllerInput", 0);
 		Controller pad = Host.PlugJoystick();
 		Host.SetLastActiveController(ControllerType.Joystick);
-		InputTypeTestsBuilder.Start();
+		Play.Start("JungleTutorial");
 
 		Assert.False(pad.enabled);
 		AssertCursors(InputType.MouseAndKeyboard, true, false);

@@ -10,19 +10,12 @@ public class LanguageTests : GameTest
 	// Starts in the level selection and opens the settings' language panel; returns the label of its button.
 	static Text OpenLanguagePanel()
 	{
-		Scenes.RegisterAll();
-		Host.LoadScene(LevelManager.menuLevelSelection);
+		Play.Start(LevelManager.menuLevelSelection);
+		Play.Click("SettingsButton");
+		Play.Click("ChangeLanguageButton");
 		Host.Step(2);
-		Click("SettingsButton");
-		Click("ChangeLanguageButton");
 		Assert.True(Scenes.Find("LanguagePanel").activeInHierarchy);
 		return Scenes.Find("ChangeLanguageButton").transform.Find("Label").GetComponent<Text>();
-	}
-
-	static void Click(string button)
-	{
-		Scenes.Find(button).GetComponent<Button>().onClick.Invoke();
-		Host.Step(2);
 	}
 
 	[Fact]
@@ -30,7 +23,7 @@ public class LanguageTests : GameTest
 	{
 		Text label = OpenLanguagePanel();
 		Assert.Equal("Change language", label.text);
-		Click("Chinese (Simplified)");
+		Play.Click("Chinese (Simplified)");
 
 		Assert.Equal("更改语言", label.text);
 		Assert.False(Scenes.Find("LanguagePanel").activeInHierarchy);

@@ -35,8 +35,8 @@ public class LicenceTests : GameTest
 
 		Assert.True(gate.TapTapOverlay.gameObject.activeInHierarchy);
 		Assert.True(gate.TapTapButton.gameObject.activeInHierarchy);
-		Assert.NotEqual("", gate.TapTapLabel.text);
-		Assert.NotEqual("", gate.TapTapButton.GetComponentInChildren<Text>().text);
+		Assert.Equal("游戏未激活， 请前往TapTap购买此游戏", gate.TapTapLabel.text);
+		Assert.Equal("打开TapTap", gate.TapTapButton.GetComponentInChildren<Text>().text);
 		Assert.Equal("TapTap license result: LicenseNo", gate.DebugText.text);
 		Assert.Equal("TapTap", SceneManager.GetActiveScene().name);
 		Assert.Empty(Host.errors);

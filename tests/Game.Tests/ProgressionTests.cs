@@ -7,20 +7,15 @@ using Xunit;
 // second start resumes there; the branches of LoadNextLevel; the debug keys.
 public class ProgressionTests : GameTest
 {
-	static void Click(string button)
-	{
-		Scenes.Find(button).GetComponent<Button>().onClick.Invoke();
-	}
-
 	[Fact]
 	public void EnoughFoundUnlocksTheNextLevelAndTheFadeLoadsIt()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		Assert.False(SaveGame.HasLevelSessionData("Jungle") && SaveGame.GetLevelUnlocked("Jungle"));
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Monkey").transform.position);
+		Play.Tap(Play.Target("Monkey").transform.position);
 		Assert.False(SaveGame.HasLevelSessionData("Jungle") && SaveGame.GetLevelUnlocked("Jungle"));
 		Assert.Equal("Interface/FindOneMoreTarget", LevelProgressPanel.instance.GetProgressTerm());
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Parrot").transform.position);
+		Play.Tap(Play.Target("Parrot").transform.position);
 		Assert.True(SaveGame.GetLevelUnlocked("Jungle"));
 		Assert.True(SaveGame.GetLevelEnoughFound("JungleTutorial", Findable.Set.One));
 		Host.RunSeconds(3f);
@@ -34,12 +29,12 @@ public class ProgressionTests : GameTest
 		Assert.Equal("Interface/Jungle-goto", LevelProgressPanel.instance.GetProgressTerm());
 
 		// its button fades to white, then loads the next level
-		Click("NextLevelButton");
+		Play.Click("NextLevelButton");
 		Host.Step(6);
 		Assert.Equal("JungleTutorial", LevelManager.CurrentLevel());
 		Image fade = Scenes.Find("ScreenFade").GetComponent<Image>();
 		Assert.True(fade.enabled && fade.color.a > 0f);
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal("Jungle", LevelManager.CurrentLevel());
 		Assert.Equal(3, Findable.targets.Count);
 		Assert.NotNull(TargetsPanel.instance);
@@ -47,9 +42,9 @@ public class ProgressionTests : GameTest
 
 		// a second start resumes in the level saved last
 		SecondStart();
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		Assert.Equal("Jungle", LevelManager.CurrentLevel());
-		Assert.True(FindTargetsTestsPlay.Target("Monkey") != null && !FindTargetsTestsPlay.Target("Monkey").wasFound);
+		Assert.True(Play.Target("Monkey") != null && !Play.Target("Monkey").wasFound);
 		Assert.Empty(Host.errors);
 	}
 
@@ -58,29 +53,29 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void LoadNextLevelBranches()
 	{
-		FindTargetsTestsPlay.Start("FactoryPuzzle");
+		Play.Start("FactoryPuzzle");
 		LevelManager.LoadNextLevel();
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 
 		Host.LoadScene("FactoryPuzzle");
 		Host.Step(2);
-		Sett.ings.unlockAllInAppPurchaseContent = true;
+		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
 		LevelManager.LoadNextLevel();
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal("BeachTutorial", LevelManager.CurrentLevel());
 
 		Host.LoadScene(LevelManager.LastLevel());
 		Host.Step(2);
 		LevelManager.LoadNextLevel();
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 
 		Host.LoadScene("Jungle");
 		Host.Step(2);
 		InBetweenInterface.screenToShow = InBetweenInterface.InBetweenScreen.GameCompleted;
 		LevelManager.LoadNextLevel();
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal(LevelManager.menuInBetween, LevelManager.CurrentLevel());
 		Assert.Equal("TreetopWalk", LevelManager.levelToLoadAfterInBetween);
 		Assert.Equal("TreetopWalk", SaveGame.GetLastLevel());
@@ -93,54 +88,21 @@ public class ProgressionTests : GameTest
 	public void AllFreeLevelsDoneOffersThePurchase()
 	{
 		SaveGame.ForceAllFoundUntilRequiredLevel("Factory");
-		FindTargetsTestsPlay.Start("FactoryPuzzle");
+		Play.Start("FactoryPuzzle");
 		foreach (Findable target in Findable.targets.ToArray())
-			FindTargetsTestsPlay.Tap(target.transform.position);
+			Play.Tap(target.transform.position);
 		Host.RunSeconds(3f);
 		LevelProgressPopup popup = LevelProgressPopup.instance;
 		Assert.True(popup.panel.isAtOne);
 		Assert.Equal("Interface/YouFoundEverythingBut", popup.headerLabel.mTerm);
 		Assert.True(popup.iapPreviews[0].activeSelf);
 
-		Click("NextLevelButton");
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.Click("NextLevelButton");
+		Play.WaitForLoad();
 		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
 		Assert.True(Scenes.Find("InAppPurchasePanel").activeSelf);
 		Assert.Equal(string.Empty, LevelManager.iapToShowInLevelSelection);
 		Assert.Empty(Host.errors);
-	}
-
-	// Finding the last targets of the whole set shows the game completed; its button goes to the
-	// credits through the in-between screen, and a later start opens the level selection.
-	[Fact]
-	public void CompletingTheGame()
-	{
-		SaveGame.ForceAllFoundUntilRequiredLevel("Islands");
-		FindTargetsTestsPlay.Start(LevelManager.LastLevel());
-		foreach (Findable target in Findable.targets.ToArray())
-			FindTargetsTestsPlay.Tap(target.transform.position);
-		Host.RunSeconds(3f);
-		Assert.Equal("Interface/CompletedTheGame", LevelProgressPopup.instance.headerLabel.mTerm);
-		Assert.Equal(LevelManager.menuLevelSelection, SaveGame.GetLastLevel());
-
-		Click("NextLevelButton");
-		FindTargetsTestsPlay.WaitForLoad();
-		Assert.Equal(LevelManager.menuInBetween, LevelManager.CurrentLevel());
-		Assert.Equal(LevelManager.menuCredits, LevelManager.levelToLoadAfterInBetween);
-		Assert.Empty(Host.errors);
-
-		SecondStart();
-		FindTargetsTestsPlay.Start("JungleTutorial");
-		Assert.Equal(LevelManager.menuLevelSelection, LevelManager.CurrentLevel());
-		Assert.Empty(Host.errors);
-	}
-
-	static void Press(KeyCode key)
-	{
-		Host.SetKey(key, true);
-		Host.Step();
-		Host.SetKey(key, false);
-		Host.Step();
 	}
 
 	static int FoundCount()
@@ -153,36 +115,36 @@ public class ProgressionTests : GameTest
 	[Fact]
 	public void DebugKeys()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		Host.SetKey(KeyCode.LeftControl, true);
-		Press(KeyCode.E);
+		Play.PressKey(KeyCode.E);
 		Assert.Equal(0, FoundCount());
 
 		Host.SetKey(KeyCode.LeftControl, false);
 		Host.SetKey(KeyCode.D, true);
 		Host.SetKey(KeyCode.F, true);
 		Host.SetKey(KeyCode.G, true);
-		Press(KeyCode.H);
+		Play.PressKey(KeyCode.H);
 		Host.SetKey(KeyCode.D, false);
 		Host.SetKey(KeyCode.F, false);
 		Host.SetKey(KeyCode.G, false);
 		Assert.True(Sett.ings.enableDebugShortkeys);
 
 		Host.SetKey(KeyCode.LeftControl, true);
-		Press(KeyCode.W);
+		Play.PressKey(KeyCode.W);
 		Assert.Equal(2, FoundCount());
 		Assert.True(SaveGame.GetLevelUnlocked("Jungle"));
 		Assert.False(SaveGame.GetLevelCompleted("JungleTutorial", Findable.Set.One));
 
-		Press(KeyCode.E);
+		Play.PressKey(KeyCode.E);
 		Assert.True(SaveGame.GetLevelCompleted("JungleTutorial", Findable.Set.One));
 
-		Press(KeyCode.R);
+		Play.PressKey(KeyCode.R);
 		Host.SetKey(KeyCode.LeftControl, false);
 		Assert.Equal(0, FoundCount());
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal("JungleTutorial", LevelManager.CurrentLevel());
-		Assert.False(FindTargetsTestsPlay.SavedFound("JungleTutorial", "Monkey"));
+		Assert.False(Play.SavedFound("JungleTutorial", "Monkey"));
 		Assert.True(SaveGame.GetLevelUnlocked("Jungle"));
 		Assert.Empty(Host.errors);
 	}

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityHost;
 using Xunit;
-using Menu = LevelSelectionTestsHelpers;
 
 // J7: the Beach pack, sold as Steam DLC, and the purchase panel of the level selection.
 public class PurchaseTests : GameTest
@@ -10,12 +9,12 @@ public class PurchaseTests : GameTest
 	[Fact]
 	public void BeachShowsItsPreviewAndThePanelPointsToSteam()
 	{
-		Menu.Start(LevelManager.menuLevelSelection);
+		Play.Start(LevelManager.menuLevelSelection);
 		Assert.True(LevelManager.IsLockedContent("Beach"));
 		Assert.True(Scenes.Find("BeachPreview").activeSelf);
 		Assert.False(Scenes.Find("Beach").activeSelf);
 
-		Menu.Click("UnlockButton");
+		Play.Click("UnlockButton");
 		Host.Step();
 		InAppPurchasePanel panel = LevelSelectionInterface.instance.inAppPurchasePanel;
 		Assert.True(panel.gameObject.activeSelf);
@@ -27,13 +26,13 @@ public class PurchaseTests : GameTest
 		Assert.Null(panel.themePreviewLocator.GetComponentInChildren<Button>());
 
 		// a restore finds nothing to restore
-		Menu.Click("RestoreButton");
+		Play.Click("RestoreButton");
 		Assert.True(panel.failedPanel.activeSelf);
 		Assert.Equal("There was nothing to restore.", panel.failedErrorLabel.text);
-		Assert.Contains("Error1", Menu.Playing());
+		Assert.Contains(Play.Playing(), s => s.clip.name == "Error1");
 		Assert.True(LevelManager.IsLockedContent("Beach"));
 
-		Menu.Click("CloseButton");
+		Play.Click("CloseButton");
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.True(LevelSelectionInterface.instance.footer.gameObject.activeSelf);
 		Assert.Empty(Host.errors);
@@ -43,21 +42,21 @@ public class PurchaseTests : GameTest
 	public void InstalledDlcShowsThePack()
 	{
 		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
-		Menu.Start(LevelManager.menuLevelSelection);
+		Play.Start(LevelManager.menuLevelSelection);
 		Assert.False(LevelManager.IsLockedContent("Beach"));
 		Assert.False(Scenes.Find("BeachPreview").activeSelf);
 		Assert.True(Scenes.Find("Beach").activeSelf);
-		Assert.Equal(LevelSelectionInterface.instance.levelAvailable, Menu.Dot("BeachTutorial"));
+		Assert.Equal(LevelSelectionInterface.instance.levelAvailable, Play.LevelDot("BeachTutorial"));
 		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
 	public void DlcBoughtWhileThePanelIsOpenIsRestoredAndRemembered()
 	{
-		Menu.Start(LevelManager.menuLevelSelection);
-		Menu.Click("UnlockButton");
+		Play.Start(LevelManager.menuLevelSelection);
+		Play.Click("UnlockButton");
 		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, true);
-		Menu.Click("RestoreButton");
+		Play.Click("RestoreButton");
 		Assert.True(LevelSelectionInterface.instance.inAppPurchasePanel.successfulPanel.activeSelf);
 		Assert.True(Scenes.Find("Beach").activeSelf);
 

@@ -39,8 +39,8 @@ public class SaveGameTests : GameTest
 	[Fact]
 	public void ProgressIsWrittenAndReadBackByASecondStart()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Monkey").transform.position);
+		Play.Start("JungleTutorial");
+		Play.Tap(Play.Target("Monkey").transform.position);
 		Camera.main.transform.position = new Vector3(2f, 1f, -10f);
 		SaveGame.AddAchievementToUnlock("forestthemecompleted");
 		SaveGame.SaveAchievementData();
@@ -50,10 +50,10 @@ public class SaveGameTests : GameTest
 
 		SecondStart();
 		Assert.True(SaveGame.HasAchievementData("forestthemecompleted"));
-		FindTargetsTestsPlay.Start("JungleTutorial");
-		Assert.True(FindTargetsTestsPlay.Target("Monkey").wasFound);
-		Assert.True(FindTargetsTestsPlay.Target("Monkey").interfacePreview.checkmark.enabled);
-		Assert.False(FindTargetsTestsPlay.Target("Parrot").wasFound);
+		Play.Start("JungleTutorial");
+		Assert.True(Play.Target("Monkey").wasFound);
+		Assert.True(Play.Target("Monkey").interfacePreview.checkmark.enabled);
+		Assert.False(Play.Target("Parrot").wasFound);
 		Assert.True(SaveGame.GetLevelVisited("JungleTutorial"));
 		Assert.Equal(new Vector3(2f, 1f, -10f), Camera.main.transform.position);
 		Assert.Empty(Host.errors);
@@ -64,22 +64,22 @@ public class SaveGameTests : GameTest
 	public void UnreadableFileStartsAfresh()
 	{
 		File.WriteAllText(DataFile("targets.data"), "{\"findableData\":[{\"level\":");
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		Assert.Single(Host.errors);
 		Assert.Equal(3, Findable.targets.Count);
-		Assert.Null(FindTargetsTestsPlay.SavedFound("JungleTutorial", "Monkey"));
+		Assert.Null(Play.SavedFound("JungleTutorial", "Monkey"));
 	}
 
 	// ResetLevel forgets one level's finds; ClearAllData forgets everything, on disk only when asked.
 	[Fact]
 	public void ResetLevelAndClearAllData()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Monkey").transform.position);
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Parrot").transform.position);
+		Play.Start("JungleTutorial");
+		Play.Tap(Play.Target("Monkey").transform.position);
+		Play.Tap(Play.Target("Parrot").transform.position);
 		LevelManager.LoadNextLevel();
-		FindTargetsTestsPlay.WaitForLoad();
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Snake").transform.position);
+		Play.WaitForLoad();
+		Play.Tap(Play.Target("Snake").transform.position);
 		long before = System.DateTimeOffset.UtcNow.ToFileTime();
 
 		SaveGame.ResetLevel("JungleTutorial", Findable.Set.One);
@@ -94,9 +94,9 @@ public class SaveGameTests : GameTest
 
 		SaveGame.ClearAllData(false);
 		Assert.False(SaveGame.HasLevelSessionData("Jungle"));
-		Assert.True(FindTargetsTestsPlay.SavedFound("Jungle", "Snake"));
+		Assert.True(Play.SavedFound("Jungle", "Snake"));
 		SaveGame.ClearAllData(true);
-		Assert.Null(FindTargetsTestsPlay.SavedFound("Jungle", "Snake"));
+		Assert.Null(Play.SavedFound("Jungle", "Snake"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -113,14 +113,14 @@ public class SaveGameTests : GameTest
 			Session("JungleTutorial", true, false), Session("OldLevel", true), Session("FarmTutorial", false, false),
 			Session("Farm", false, false), Session("Jungle", true), Session("TreetopWalk", true))));
 
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		Assert.False(SaveGame.HasLevelSessionData("OldLevel"));
 		Assert.True(SaveGame.GetLevelUnlocked("FarmTutorial"));
 		Assert.False(SaveGame.GetLevelUnlocked("Farm"));
 		Assert.True(SaveGame.GetLevelEnoughFound("Jungle", Findable.Set.One));
 		Assert.False(SaveGame.GetLevelEnoughFound("TreetopWalk", Findable.Set.One));
-		Assert.Null(FindTargetsTestsPlay.SavedFound("JungleTutorial", "Elephant"));
-		Assert.False(FindTargetsTestsPlay.SavedFound("JungleTutorial", "Monkey"));
+		Assert.Null(Play.SavedFound("JungleTutorial", "Elephant"));
+		Assert.False(Play.SavedFound("JungleTutorial", "Monkey"));
 		Assert.Equal(3, SaveGame.GetFindablesTotalCount("JungleTutorial", Findable.Set.One));
 		Assert.Empty(Host.errors);
 	}
@@ -171,9 +171,9 @@ public class SaveGameTests : GameTest
 	[Fact]
 	public void ForceAllFound()
 	{
-		FindTargetsTestsPlay.Start("JungleTutorial");
+		Play.Start("JungleTutorial");
 		SaveGame.ForceAllFoundUntilRequiredLevel("Jungle");
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		Assert.Equal("JungleTutorial", LevelManager.CurrentLevel());
 		Assert.All(Findable.targets, f => Assert.True(f.wasFound && f.interfacePreview.checkmark.enabled));
 		Assert.True(SaveGame.GetLevelCompleted("JungleTutorial", Findable.Set.One));
@@ -182,7 +182,7 @@ public class SaveGameTests : GameTest
 		Assert.False(SaveGame.GetLevelForceAllFound("TreetopWalk"));
 
 		SaveGame.ForceAllFoundForSet("City");
-		FindTargetsTestsPlay.WaitForLoad();
+		Play.WaitForLoad();
 		foreach (int i in LevelManager.themeCity)
 			Assert.True(SaveGame.GetLevelCompleted(LevelManager.levelSequence[i], Findable.Set.One));
 		Assert.False(SaveGame.HasLevelSessionData("SnowTutorial"));
@@ -199,14 +199,14 @@ public class SaveGameTests : GameTest
 	[Fact]
 	public void EventModeWipesProgressWhenPaused()
 	{
-		FindTargetsTestsPlay.Start("Jungle");
-		FindTargetsTestsPlay.Tap(FindTargetsTestsPlay.Target("Monkey").transform.position);
-		Assert.True(FindTargetsTestsPlay.SavedFound("Jungle", "Monkey"));
+		Play.Start("Jungle");
+		Play.Tap(Play.Target("Monkey").transform.position);
+		Assert.True(Play.SavedFound("Jungle", "Monkey"));
 		Sett.ings.eventMode = true;
 
 		Host.ApplicationPause(true);
 		Assert.False(SaveGame.HasLevelSessionData("Jungle"));
-		Assert.Null(FindTargetsTestsPlay.SavedFound("Jungle", "Monkey"));
+		Assert.Null(Play.SavedFound("Jungle", "Monkey"));
 		Assert.True(Scenes.Find("ScreenFade").GetComponent<UnityEngine.UI.Image>().enabled);
 
 		Host.ApplicationPause(false);

@@ -3,14 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityHost;
 using Xunit;
-using Menu = LevelSelectionTestsHelpers;
 
 // J5: the settings panel, in a level with its in-game interface.
 public class SettingsTests : GameTest
 {
 	static SettingsPanel OpenSettings()
 	{
-		Menu.Click("SettingsButton");
+		Play.Click("SettingsButton");
 		Host.Step();
 		return Object.FindObjectOfType<SettingsPanel>();
 	}
@@ -29,33 +28,31 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void SettingsReachCameraSoundAndInterface()
 	{
-		Menu.Start("JungleTutorial");
-		Host.RunSeconds(1f);
+		Play.Start("JungleTutorial");
 		float defaultZoom = ZoomOneNotch();
 
 		SettingsPanel settings = OpenSettings();
 		settings.scrollSensitivitySlider.value = 1f;
 		settings.volumeSlider.value = 0.25f;
-		Menu.Click("InterfacePositionButton");
-		Menu.Click("InterfaceScaleButton");
+		Play.Click("InterfacePositionButton");
+		Play.Click("InterfaceScaleButton");
 		Assert.Equal(TargetsPanel.PanelPosition.Right, TargetsPanel.instance.currentTargetsPanelPosition);
 		Assert.Equal("Interface/InterfaceRight", settings.interfacePositionButtonLabel.mTerm);
 		Assert.Equal(new Vector2(1440f, 810f), Object.FindObjectOfType<CanvasScaler>().referenceResolution);
-		Menu.Click("BackButton");
+		Play.Click("BackButton");
 		Assert.False(settings.gameObject.activeSelf);
 
 		Host.Step();
 		Assert.True(ZoomOneNotch() < defaultZoom - 0.1f);
 
 		SecondStart();
-		Menu.Start("JungleTutorial");
-		Host.RunSeconds(1f);
+		Play.Start("JungleTutorial");
 		settings = OpenSettings();
 		Assert.Equal(0.25f, settings.volumeSlider.value, 3);
 		Assert.Equal(1f, settings.scrollSensitivitySlider.value, 3);
 		Assert.Equal(TargetsPanel.PanelPosition.Right, TargetsPanel.instance.currentTargetsPanelPosition);
 		Assert.Equal(new Vector2(1440f, 810f), Object.FindObjectOfType<CanvasScaler>().referenceResolution);
-		Menu.Click("BackButton");
+		Play.Click("BackButton");
 		AudioSource toot = System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
 		Assert.Equal(0.25f, toot.volume, 3);
 		Assert.Empty(Host.errors);
@@ -66,8 +63,7 @@ public class SettingsTests : GameTest
 	{
 		Controller pad = Host.PlugJoystick();
 		Host.SetLastActiveController(ControllerType.Joystick);
-		Menu.Start("JungleTutorial");
-		Host.RunSeconds(1f);
+		Play.Start("JungleTutorial");
 		Transform cam = Camera.main.transform;
 
 		Host.SetActionAxis("Move Horizontal", 1f);
@@ -79,9 +75,9 @@ public class SettingsTests : GameTest
 		SettingsPanel settings = OpenSettings();
 		Assert.True(settings.invertedControlsButton.activeSelf);
 		Assert.False(settings.scrollSensitivitySliderObject.activeSelf);
-		Menu.Click("InvertedControlsButton");
+		Play.Click("InvertedControlsButton");
 		Assert.Equal("Interface/EnableInvertControls", settings.invertedControlsLabel.mTerm);
-		Menu.Click("BackButton");
+		Play.Click("BackButton");
 		Host.Step();
 
 		Host.SetActionAxis("Move Horizontal", 1f);
@@ -91,7 +87,7 @@ public class SettingsTests : GameTest
 		Host.SetActionAxis("Move Horizontal", 0f);
 
 		OpenSettings();
-		Menu.Click("ControllerInputButton");
+		Play.Click("ControllerInputButton");
 		Assert.False(pad.enabled);
 		Assert.False(ApplicationManager.allowControllerInput);
 		Assert.Equal("Interface/ControllerInputIgnored", settings.controllerInputLabel.mTerm);
@@ -101,23 +97,19 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void ResetAsksFirstAndEscapeStepsBack()
 	{
-		Menu.Start("JungleTutorial");
-		Host.RunSeconds(1f);
-		Menu.Tap("Monkey");
+		Play.Start("JungleTutorial");
+		Play.Tap("Monkey");
 		Assert.Equal(1, SaveGame.GetFindablesFoundCount("JungleTutorial", Findable.Set.One));
 
 		SettingsPanel settings = OpenSettings();
-		Menu.Click("ResetButton");
+		Play.Click("ResetButton");
 		Assert.True(settings.resetAreYouSure.activeSelf);
-		Host.SetKey(KeyCode.Escape, true);
-		Host.Step();
-		Host.SetKey(KeyCode.Escape, false);
-		Host.Step();
+		Play.PressKey(KeyCode.Escape);
 		Assert.False(settings.resetAreYouSure.activeSelf);
 		Assert.True(settings.gameObject.activeSelf);
 
-		Menu.Click("ResetButton");
-		Menu.Click("ResetButtonYes");
+		Play.Click("ResetButton");
+		Play.Click("ResetButtonYes");
 		Host.RunSeconds(2f);
 		Assert.Equal("JungleTutorial", LevelManager.CurrentLevel());
 		Assert.False(Findable.targets.Find(f => f.name == "Monkey").wasFound);
@@ -129,13 +121,13 @@ public class SettingsTests : GameTest
 	public void ResetFromTheMenuClearsEverythingAndStartsOver()
 	{
 		SaveGame.ForceAllFoundUntilRequiredLevel("Camping");
-		Menu.Start("FarmTutorial");
-		Menu.Click("MenuButton");
+		Play.Start("FarmTutorial");
+		Play.Click("MenuButton");
 		Host.RunSeconds(3f);
 
 		OpenSettings();
-		Menu.Click("ResetButton");
-		Menu.Click("ResetButtonYes");
+		Play.Click("ResetButton");
+		Play.Click("ResetButtonYes");
 		Host.RunSeconds(2f);
 		Assert.Equal(LevelManager.levelSequence[0], LevelManager.CurrentLevel());
 		Assert.False(SaveGame.HasLevelSessionData("Camping"));

@@ -16,15 +16,8 @@ static class TriggerTestsLevel
 	{
 		Host.RegisterScene("Level", () =>
 		{
-			GameObject cam = new GameObject("Main Camera");
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			cam.AddComponent<Camera>();
-			cam.AddComponent<CameraControls>();
-			GameObject smoke = new GameObject("TapSmoke");
-			smoke.AddComponent<SpriteRenderer>();
-			smoke.AddComponent<SpriteSwapAnimator>().frames = new[] { Sprite.Placeholder("Smoke", Vector2.one) };
-			Host.MakePrefab(smoke);
-			new GameObject("InteractionManager").AddComponent<InteractionManager>().tapSmoke = smoke;
+			Scenes.Camera(true);
+			Scenes.Interaction();
 			new GameObject("SoundManager").AddComponent<SoundManager>().clips = new[] { AudioClip.Placeholder("Tap", 0.2f) };
 			objects();
 		});
@@ -45,7 +38,7 @@ static class TriggerTestsLevel
 	public static void Point(float x, float y) { Host.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f))); }
 	public static void Press(float x, float y) { Point(x, y); Host.SetMouseButton(0, true); Host.Step(); }
 	public static void Release() { Host.SetMouseButton(0, false); Host.Step(); }
-	public static void Tap(float x, float y) { Press(x, y); Release(); }
+	public static void Tap(float x, float y) { Play.Tap(new Vector3(x, y, 0f)); }
 }
 
 // J10: tap, hold and drag triggers on scene objects.
@@ -90,7 +83,7 @@ public class TriggerTests : GameTest
 		Tap(3f, 2f);
 		SpriteSwapAnimator puff = Object.FindObjectsOfType<SpriteSwapAnimator>().Single(a => a.playing);
 		Assert.True(Vector3.Distance(new Vector3(3f, 2f, 0f), puff.transform.position) < 1e-3f);
-		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == "Tap");
+		Assert.Contains(Play.Playing(), s => s.clip.name == "Tap");
 	}
 
 	// Slip: InteractionManager.CheckTriggerUp left its loop at the first destroyed trigger.

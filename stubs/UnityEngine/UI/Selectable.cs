@@ -78,8 +78,6 @@ namespace UnityEngine.UI
 		float m_Value;
 		SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		// Clamped to the range; onValueChanged fires only when the value changes.
