@@ -162,12 +162,7 @@ public static class Scenes
 
 		// targets panel with its snapping scroller
 		AnimatableInterfacePanel targetsPanelAnimatable = Animatable("TargetsPanel", root);
-		ScrollViewSnappable scroller = UI("Scroller", targetsPanelAnimatable.transform).AddComponent<ScrollViewSnappable>();
-		Stretch(scroller.GetComponent<RectTransform>());
-		scroller.content = Rect("Content", scroller.transform);
-		scroller.content.gameObject.AddComponent<HorizontalLayoutGroup>();
-		scroller.content.gameObject.AddComponent<ContentSizeFitter>();
-		scroller.window = scroller.content;
+		ScrollViewSnappable scroller = Scroller(targetsPanelAnimatable.transform);
 		scroller.enableMouseScrolling = true;
 		RectTransform optionsRect = Rect("OptionsRect", scroller.content);
 		optionsRect.gameObject.AddComponent<Image>();
@@ -438,12 +433,7 @@ public static class Scenes
 		menu.bottomCanvas = UI("BottomCanvas", go.transform);
 
 		// the level cards, one set per theme
-		ScrollViewSnappable scroller = UI("Scroller", go.transform).AddComponent<ScrollViewSnappable>();
-		Stretch(scroller.GetComponent<RectTransform>());
-		scroller.content = Rect("Content", scroller.transform);
-		scroller.content.gameObject.AddComponent<HorizontalLayoutGroup>();
-		scroller.content.gameObject.AddComponent<ContentSizeFitter>();
-		scroller.window = scroller.content;
+		ScrollViewSnappable scroller = Scroller(go.transform);
 		scroller.OnRectCentered.AddPersistentCall(menu, "PlayScrollTick", UnityEngine.Events.UnityEventBase.Dynamic);
 		menu.scroller = scroller;
 		List<LevelSelectionInterface.IAPLevelButton> iapButtons = new List<LevelSelectionInterface.IAPLevelButton>();
@@ -596,6 +586,18 @@ public static class Scenes
 	public static RectTransform Rect(string name, Transform parent)
 	{
 		return UI(name, parent).GetComponent<RectTransform>();
+	}
+
+	// A snapping scroller over the parent, its content laid out in a row that fits its children.
+	static ScrollViewSnappable Scroller(Transform parent)
+	{
+		ScrollViewSnappable scroller = UI("Scroller", parent).AddComponent<ScrollViewSnappable>();
+		Stretch(scroller.GetComponent<RectTransform>());
+		scroller.content = Rect("Content", scroller.transform);
+		scroller.content.gameObject.AddComponent<HorizontalLayoutGroup>();
+		scroller.content.gameObject.AddComponent<ContentSizeFitter>();
+		scroller.window = scroller.content;
+		return scroller;
 	}
 
 	static void Stretch(RectTransform rect)
