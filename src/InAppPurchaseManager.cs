@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sold themes on this desktop build are Steam DLC: there is no store inside the game, the DLC is
-/// bought in Steam and an installed DLC unlocks its theme. A successful restore remembers the
-/// purchase in PlayerPrefs, so the theme stays unlocked from then on.
+/// bought in Steam and unlocks its theme only while Steam reports it installed. Nothing is stored:
+/// Steam is asked each time.
 /// </summary>
 public static class InAppPurchaseManager
 {
@@ -66,9 +66,6 @@ public static class InAppPurchaseManager
 	{
 		if (IsDlcInstalled(theme))
 		{
-			PlayerPrefs2.SetInt(GetSaveKey(theme), 1);
-			PlayerPrefs2.Save();
-
 			if (onPurchaseSucceeded != null)
 				onPurchaseSucceeded("Restored " + theme);
 		}
@@ -76,25 +73,18 @@ public static class InAppPurchaseManager
 			onPurchaseFailed("No purchases found");
 	}
 
+	// Nothing is stored: Steam owns the purchases.
 	public static void RemoveAllSavedInAppPurchasesForTesting()
 	{
-		PlayerPrefs2.DeleteKey(GetSaveKey(beachTheme));
-		PlayerPrefs2.Save();
 	}
 
 	public static bool IsThemeUnlocked(string theme)
 	{
-		// PlayerPrefs2 reads a missing int as 1, so the default is given explicitly.
-		return PlayerPrefs2.GetInt(GetSaveKey(theme), 0) == 1 || IsDlcInstalled(theme);
+		return IsDlcInstalled(theme);
 	}
 
 	static bool IsDlcInstalled(string theme)
 	{
 		return theme == beachTheme && SteamManager.IsDlcInstalled(beachDlcAppId);
-	}
-
-	static string GetSaveKey(string theme)
-	{
-		return "Purchased" + theme;
 	}
 }

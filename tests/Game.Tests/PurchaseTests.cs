@@ -21,6 +21,7 @@ public class PurchaseTests : GameTest
 		Assert.True(panel.iapUnavailablePanel.activeSelf);
 		Assert.False(panel.iapAvailablePanel.activeSelf);
 		Assert.Equal("Interface/PurchasingUnavailableSteam", panel.iapUnavailableLabel.mTerm);
+		Assert.Equal("The beach theme: new areas full of hidden targets.", panel.iapDescription.GetComponent<Text>().text);
 		// the locked pack's picture, without its button
 		Assert.Equal(1, panel.themePreviewLocator.childCount);
 		Assert.Null(panel.themePreviewLocator.GetComponentInChildren<Button>());
@@ -51,7 +52,7 @@ public class PurchaseTests : GameTest
 	}
 
 	[Fact]
-	public void DlcBoughtWhileThePanelIsOpenIsRestoredAndRemembered()
+	public void DlcBoughtWhileThePanelIsOpenIsRestoredButNotStored()
 	{
 		Play.Start(LevelManager.menuLevelSelection);
 		Play.Click("UnlockButton");
@@ -60,9 +61,11 @@ public class PurchaseTests : GameTest
 		Assert.True(LevelSelectionInterface.instance.inAppPurchasePanel.successfulPanel.activeSelf);
 		Assert.True(Scenes.Find("Beach").activeSelf);
 
-		// the restored purchase stays when Steam no longer reports the DLC
+		// Steam owns the answer: without the DLC Beach is locked again, whatever PlayerPrefs holds
 		Host.SetDlcInstalled(InAppPurchaseManager.beachDlcAppId, false);
-		Assert.False(LevelManager.IsLockedContent("Beach"));
+		Assert.True(LevelManager.IsLockedContent("Beach"));
+		PlayerPrefs.SetInt("PurchasedBeach", 1);
+		Assert.True(LevelManager.IsLockedContent("Beach"));
 		Assert.Empty(Host.errors);
 	}
 }
