@@ -1,5 +1,6 @@
 using UnityEngine;
 using I2.Loc;
+using MiniatureTools;
 
 /// <summary>
 /// The info panel beside the clues: the description of a target, the level progress or the
@@ -53,7 +54,10 @@ public class TargetInfo : MonoBehaviour
 		if(rect == progressRect)
 		{
 			Open(InfoType.Progress);
-			infoLabel.SetTerm(LevelProgressPanel.instance.GetProgressTerm());
+			string term = LevelProgressPanel.instance.GetProgressTerm();
+			infoLabel.SetTerm(term);
+			// the count of targets left is filled into the translation
+			((LocalizeTarget_UnityUI_Text)infoLabel.mLocalizeTarget).mTarget.text = InterfaceTools.GetReplacedText(term, "%count%", Findable.TargetsLeftForUnlock().ToString());
 			return;
 		}
 

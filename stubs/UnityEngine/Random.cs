@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		// Reseeded by UnityHost.Host.SetRandomSeed and Host.Reset.
+		// Reseeded from the clock by UnityHost.Host.Reset.
 		internal static void InitState(int seed) { rng = new System.Random(seed); }
 
 		public static float value { get { return (float)rng.NextDouble(); } }

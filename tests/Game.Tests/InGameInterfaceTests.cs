@@ -19,6 +19,10 @@ public class InGameInterfaceTests : GameTest
 	public void OptionsSettingsAndMenuWithMouseAndKeyboard()
 	{
 		Play.Start("JungleTutorial");
+		// a quick tap on the progress clue tells how many targets are left
+		ScrollViewSnappable.instance.OnRectQuickTap.Invoke(TargetInfo.instance.progressRect);
+		Assert.Equal("Find 2 more targets to unlock the next area", TargetInfo.instance.infoLabel.GetComponent<UnityEngine.UI.Text>().text);
+		Play.PressKey(KeyCode.Escape);
 		Play.PressKey(KeyCode.Escape);
 		Assert.Equal(TargetInfo.InfoType.Options, TargetInfo.instance.openedType);
 		Assert.True(TargetInfo.instance.optionsPanel.activeSelf);

@@ -77,6 +77,7 @@ public class SettingsTests : GameTest
 		Assert.False(settings.scrollSensitivitySliderObject.activeSelf);
 		Play.Click("InvertedControlsButton");
 		Assert.Equal("Interface/EnableInvertControls", settings.invertedControlsLabel.mTerm);
+		Assert.Equal("Invert controls: on", settings.invertedControlsLabel.GetComponent<Text>().text);
 		Play.Click("BackButton");
 		Host.Step();
 
