@@ -43,6 +43,8 @@ public class AchievementManager : MonoBehaviour
 
 	public void OpenAchievementUI()
 	{
+		if (SteamManager.initialized)
+			Steamworks.SteamFriends.ActivateGameOverlay("Achievements");
 	}
 
 	/// <summary>

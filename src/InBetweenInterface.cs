@@ -73,6 +73,7 @@ public class InBetweenInterface : MonoBehaviour
 
     public void RateGame()
     {
+        UnityEngine.iOS.Device.RequestStoreReview();
     }
 
     public void SendFeedback()

@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's API (the Steam client is not here): always starts, keeps achievements in memory and answers through queued callbacks.
+// Stand-in for Steamworks.NET's API (the Steam client is not here): always starts, keeps achievements in memory, answers through queued callbacks and records the overlay dialogs asked for.
 using System;
 using System.Collections.Generic;
 
@@ -87,6 +87,15 @@ namespace Steamworks
 		public static AppId_t GetAppID()
 		{
 			return new AppId_t(480);
+		}
+	}
+
+	public static class SteamFriends
+	{
+		// No overlay is drawn: the dialog asked for is recorded for the host.
+		public static void ActivateGameOverlay(string pchDialog)
+		{
+			UnityHost.Host.steamOverlays.Add(pchDialog);
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application and SystemInfo (the engine is not here): platform and device facts the host sets (desktop Linux by default); OpenURL and Quit are recorded.
+// Stand-in for Unity's Application and SystemInfo (the engine is not here): platform and device facts the host sets (desktop Linux by default); OpenURL, Quit and iOS store review requests are recorded.
 using UnityHost;
 
 namespace UnityEngine
@@ -42,5 +42,18 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return Host.deviceModel; } }
+	}
+}
+
+namespace UnityEngine.iOS
+{
+	public static class Device
+	{
+		// Recorded for the host; whether the store shows its prompt is the store's choice.
+		public static bool RequestStoreReview()
+		{
+			Host.storeReviewRequests++;
+			return true;
+		}
 	}
 }

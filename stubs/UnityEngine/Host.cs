@@ -1,4 +1,4 @@
-// Host surface of the stand-ins (not Unity's, nor the libraries'): reset, data folder, scenes, prefabs, frame steps, input, screen, platform, animators, controllers, Steam DLC.
+// Host surface of the stand-ins (not Unity's, nor the libraries'): reset, data folder, scenes, prefabs, frame steps, input, screen, platform, animators, controllers, Steam DLC and overlays, store review requests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ namespace UnityHost
 		public static bool verboseLog;                                   // Debug.Log/LogWarning reach the console (kept by Reset)
 		public static readonly List<string> errors = new List<string>();     // Debug.LogError/LogException messages
 		public static readonly List<string> openedUrls = new List<string>(); // Application.OpenURL
+		public static int storeReviewRequests;                           // UnityEngine.iOS.Device.RequestStoreReview
 		public static bool quitRequested;                                // Application.Quit was called
 		static string folder;
 
@@ -52,6 +53,7 @@ namespace UnityHost
 			touchSupported = false;
 			errors.Clear();
 			openedUrls.Clear();
+			storeReviewRequests = 0;
 			quitRequested = false;
 			folder = null;
 			if (dataFolder != null) SetDataFolder(dataFolder);
@@ -217,6 +219,8 @@ namespace UnityHost
 		}
 
 		// ---- Steamworks stand-in: DLC ownership (only a test's own call installs one) and a clean client between runs ----
+		public static readonly List<string> steamOverlays = new List<string>(); // SteamFriends.ActivateGameOverlay's dialogs
+
 		public static void SetDlcInstalled(uint appId, bool installed)
 		{
 			if (installed) SteamApps.installedDlc.Add(appId);
@@ -233,6 +237,7 @@ namespace UnityHost
 			SteamApps.installedDlc.Clear();
 			SteamUserStats.achieved.Clear();
 			SteamUserStats.unstored.Clear();
+			steamOverlays.Clear();
 		}
 
 		// ---- I2 Localization replacement: forget the chosen language between runs ----

@@ -50,6 +50,8 @@ public class AchievementTests : GameTest
 		Host.Step(2);
 		achievements.UnlockAchievement(AchievementManager.AvailableAchievement.ForestCompleted);
 		Assert.Contains("forestthemecompleted", Pending());
+		achievements.OpenAchievementUI();
+		Assert.Empty(Host.steamOverlays);
 
 		// next start, with Steam: the stats are asked for at start and arrive in a later frame
 		SecondStart();
@@ -62,6 +64,8 @@ public class AchievementTests : GameTest
 		AchievementManager.instance.UnlockAchievement(AchievementManager.AvailableAchievement.CityCompleted);
 		Assert.False(OnSteam("citythemecompleted"));
 		Assert.Contains("citythemecompleted", Pending());
+		AchievementManager.instance.OpenAchievementUI();
+		Assert.Equal("Achievements", Assert.Single(Host.steamOverlays));
 
 		Host.Step(4);
 		Assert.True(OnSteam("forestthemecompleted"));

@@ -18,6 +18,8 @@ public class InBetweenTests : GameTest
 		Assert.True(Scenes.Find("RatePanel").activeSelf);
 		Assert.False(Scenes.Find("GameCompletedPanel").activeSelf);
 
+		Play.Click("RateButton");
+		Assert.Equal(1, Host.storeReviewRequests);
 		Play.Click("FeedbackButton");
 		string mail = Assert.Single(Host.openedUrls);
 		Assert.StartsWith("mailto:", mail);
