@@ -1,4 +1,4 @@
-// Stand-in for Rewired's Player (the controller input library is not here): action buttons and axes come from values the host sets, following the frame step.
+// Stand-in for Rewired's Player (the controller input library is not here): action buttons and axes come from values the host sets, following the frame step, and from the mouse as the game's input map has it (left button "Tap", wheel "Zoom").
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,6 +35,10 @@ namespace Rewired
 		{
 			Button b;
 			buttons.TryGetValue(action, out b);
+			// "Tap" follows the mouse's left button while the host's own press is idle.
+			Input.Button mouse;
+			if (action == "Tap" && (b == null || !(b.held || b.changedFrame == Time.frameCount)) && Input.mouseButtons.TryGetValue(0, out mouse))
+				b = new Button { held = mouse.held, changedFrame = mouse.changedFrame, pressedTime = mouse.time };
 			return b;
 		}
 
@@ -73,6 +77,8 @@ namespace Rewired
 		{
 			float v;
 			axes.TryGetValue(actionName, out v);
+			// "Zoom" adds the mouse wheel's vertical delta.
+			if (actionName == "Zoom") v += Input.mouseScrollDelta.y;
 			return v;
 		}
 

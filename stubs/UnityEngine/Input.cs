@@ -24,8 +24,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		// held, and the frame in which it last changed (Down/Up are true in that frame only)
-		internal struct Button { internal bool held; internal int changedFrame; }
+		// held, the frame in which it last changed (Down/Up are true in that frame only) and the time it was set
+		internal struct Button { internal bool held; internal int changedFrame; internal float time; }
 
 		internal static readonly Dictionary<KeyCode, Button> keys = new Dictionary<KeyCode, Button>();
 		internal static readonly Dictionary<int, Button> mouseButtons = new Dictionary<int, Button>();
@@ -39,7 +39,7 @@ namespace UnityEngine
 			Button b;
 			map.TryGetValue(key, out b);
 			if (b.held == down) return;
-			map[key] = new Button { held = down, changedFrame = Time.frameCount + 1 };
+			map[key] = new Button { held = down, changedFrame = Time.frameCount + 1, time = Time.time };
 		}
 
 		static bool Held<K>(Dictionary<K, Button> map, K key) { Button b; return map.TryGetValue(key, out b) && b.held; }

@@ -76,6 +76,17 @@ public class EffectsTests : GameTest
 		Host.SetButton("Tap", false);
 		Host.Step();
 		Assert.Equal("Default", Play.ControllerCursorState());
+
+		// the mouse's left button is "Tap" too
+		Host.SetLastActiveController(Rewired.ControllerType.Mouse);
+		Host.SetMouseButton(0, true);
+		Host.Step();
+		Assert.Equal("Down", Play.ControllerCursorState());
+		Host.RunSeconds(0.5f);
+		Assert.Equal("Hold", Play.ControllerCursorState());
+		Host.SetMouseButton(0, false);
+		Host.Step();
+		Assert.Equal("Default", Play.ControllerCursorState());
 		Assert.Empty(Host.errors);
 	}
 

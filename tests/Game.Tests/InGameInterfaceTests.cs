@@ -19,8 +19,12 @@ public class InGameInterfaceTests : GameTest
 	public void OptionsSettingsAndMenuWithMouseAndKeyboard()
 	{
 		Play.Start("JungleTutorial");
-		// a quick tap on the progress clue tells how many targets are left
-		ScrollViewSnappable.instance.OnRectQuickTap.Invoke(TargetInfo.instance.progressRect);
+		// the mouse wheel over the clue list steps it to the progress clue, which tells how many targets are left
+		Host.SetPointerOverUI(true);
+		Host.SetMouseScroll(new Vector2(0f, 3f));
+		Host.Step();
+		Host.SetPointerOverUI(false);
+		Assert.Equal(TargetInfo.InfoType.Progress, TargetInfo.instance.openedType);
 		Assert.Equal("Find 2 more targets to unlock the next area", TargetInfo.instance.infoLabel.GetComponent<UnityEngine.UI.Text>().text);
 		Play.PressKey(KeyCode.Escape);
 		Play.PressKey(KeyCode.Escape);

@@ -36,6 +36,7 @@ public class InputTypeTests : GameTest
 		Host.SetMouseButton(0, true);
 		Host.Step();
 		AssertCursors(InputType.MouseAndKeyboard, true, false);
+		Host.SetMouseButton(0, false);
 
 		Host.PlugJoystick();
 		Host.SetLastActiveController(ControllerType.Joystick);
