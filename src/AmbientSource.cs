@@ -15,6 +15,7 @@ public class AmbientSource : MonoBehaviour
     public float maxVolumeOffset = 0.2f;
 
     float originalVolume;
+    float volumeMultiplier = 1f;
     public bool randomizePitch;
 
     [HideWhenFalse("randomizePitch")]
@@ -179,7 +180,7 @@ public class AmbientSource : MonoBehaviour
         {
             // During a fade the fade owns the volume, so randomising is skipped.
             if (!isFadingVolume)
-                source.volume = originalVolume - maxVolumeOffset + Random.value * maxVolumeOffset * 2;
+                source.volume = (originalVolume - maxVolumeOffset + Random.value * maxVolumeOffset * 2) * volumeMultiplier;
         }
 
         if (randomizePitch)
@@ -204,7 +205,7 @@ public class AmbientSource : MonoBehaviour
     {
         // Stopping running coroutines keeps two fades from fighting over the volume.
         StopAllCoroutines();
-        StartCoroutine(FadeVolume(originalVolume, fadeTime));
+        StartCoroutine(FadeVolume(originalVolume * volumeMultiplier, fadeTime));
     }
 
     public void FadeOutToZeroInTime(float fadeTime = 1f)
@@ -277,7 +278,9 @@ public class AmbientSource : MonoBehaviour
 
     public void SetVolumeMultipier(float multipier)
     {
-        // Scales from the volume set at Awake, so repeated calls do not compound.
+        // Scales from the volume set at Awake, so repeated calls do not compound; random volumes and
+        // fades in keep it.
+        volumeMultiplier = multipier;
         source.volume = originalVolume * multipier;
     }
 

@@ -93,25 +93,35 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
-	public void AmbientSourceFarFromTheCameraIsMutedUntilTheCameraComes()
+	public void AmbientSourceFarFromTheCameraIsMutedUntilTheCameraComesAndFollowsTheVolume()
 	{
 		AudioSource wind = null;
+		AmbientSource ambient = null;
 		SoundTestsBuilder.Load(() =>
 		{
 			wind = new GameObject("Wind").AddComponent<AudioSource>();
 			wind.transform.position = new Vector3(10f, 0f, 0f);
 			wind.maxDistance = 5f;
 			wind.outputAudioMixerGroup = new AudioMixerGroup();
-			AmbientSource ambient = wind.gameObject.AddComponent<AmbientSource>();
+			ambient = wind.gameObject.AddComponent<AmbientSource>();
 			ambient.sound = new Sound("Wind", false);
 			ambient.maxTimeBetweenPlays = 0f;
+			ambient.randomizeVolume = true;
 		});
 		Assert.False(wind.isPlaying);
+		SoundManager.SetVolume(0.3f);
 
 		Camera.main.transform.position = new Vector3(9f, 0f, -10f);
 		Host.Step(3);
 		Assert.True(wind.isPlaying);
 		Assert.Equal("Wind", wind.clip.name);
+		// its random volume (1 +- 0.2) and a fade in keep the volume setting
+		Assert.InRange(wind.volume, 0.8f * 0.3f, 1.2f * 0.3f);
+		ambient.FadeOutToZeroInTime(0.1f);
+		Host.RunSeconds(0.2f);
+		ambient.FadeIn(0.1f);
+		Host.RunSeconds(0.2f);
+		Assert.Equal(0.3f, wind.volume, 3);
 
 		Camera.main.transform.position = new Vector3(-5f, 0f, -10f);
 		Host.Step(3);
