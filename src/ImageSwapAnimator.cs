@@ -153,7 +153,7 @@ public class ImageSwapAnimator : ValueBehaviour
             timer += Time.deltaTime;
             return;
         }
-        if (timer > delay)
+        if (timer >= delay)
         {
             // Subtracting instead of resetting keeps leftover time so the average rate stays
             // steady.

@@ -34,6 +34,9 @@ public class SpriteSwapAnimator : MonoBehaviour
 		if (timeUntilNextFrame > 0f)
 			return;
 
+		if (!HasFrames())
+			return;
+
 		// Adding instead of resetting keeps the leftover time, so the average rate stays steady.
 		timeUntilNextFrame += 1f / framesPerSecond;
 		currentFrame++;
@@ -53,6 +56,9 @@ public class SpriteSwapAnimator : MonoBehaviour
 
 	public void Play()
 	{
+		if (!HasFrames())
+			return;
+
 		playing = true;
 		currentFrame = 0;
 		timeUntilNextFrame = 1f / framesPerSecond;
@@ -67,6 +73,17 @@ public class SpriteSwapAnimator : MonoBehaviour
 		playing = true;
 		currentFrame = -1;
 		timeUntilNextFrame = delay;
+	}
+
+	// Without frames it turns itself off, as ImageSwapAnimator does.
+	bool HasFrames()
+	{
+		if (frames != null && frames.Length > 0)
+			return true;
+
+		Debug.Log("Empty spritesheet animator here!", gameObject);
+		enabled = false;
+		return false;
 	}
 
 	public void Stop()

@@ -274,6 +274,7 @@ public class TriggerTests : GameTest
 	{
 		TriggerSpriteSwap flag = null;
 		GameObject cat = null, light = null;
+		ImageSwapAnimator waves = null;
 		int ends = 0;
 		Load(() =>
 		{
@@ -289,6 +290,14 @@ public class TriggerTests : GameTest
 			lamp.onTriggerDown.AddPersistentCall(light, "SetActive", true);
 			lamp.onTriggerUp.AddPersistentCall(light, "SetActive", false);
 			lamp.invokeUpOnce = false;
+			// and a picture that animates once by itself at 10 frames a second
+			GameObject picture = new GameObject("Picture");
+			picture.AddComponent<UnityEngine.UI.Image>();
+			waves = picture.AddComponent<ImageSwapAnimator>();
+			waves.framesPerSecond = 10;
+			waves.randomTimeOffset = false;
+			waves.loop = false;
+			waves.frames = new[] { Sprite.Placeholder("Wave1", Vector2.one), Sprite.Placeholder("Wave2", Vector2.one) };
 		});
 		flag.onEnd.AddListener(() => ends++);
 		Host.Step();
@@ -312,6 +321,7 @@ public class TriggerTests : GameTest
 		Release();
 		Press(2f, 0f);
 		Assert.False(light.activeSelf);
+		Assert.Equal(waves.frames[1], waves.GetComponent<UnityEngine.UI.Image>().sprite);
 		Assert.Empty(Host.errors);
 	}
 }
