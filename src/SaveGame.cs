@@ -257,6 +257,8 @@ public class SaveGame {
 	LevelSessionDataContainer sessionData;
 	FindableDataContainer findableData;
 	AchievementDataContainer achievementData;
+	// Files that exist but could not be read; they are not written over in this session.
+	List<string> unreadFiles = new List<string>();
 
 	/// <summary>
 	/// The first access loads every file; if any one is missing, all three are written back
@@ -329,6 +331,7 @@ public class SaveGame {
 		instance.sessionData = new LevelSessionDataContainer();
 		instance.sessionData.lastResetTimeUtc = System.DateTimeOffset.UtcNow;
 		instance.achievementData = new AchievementDataContainer();
+		instance.unreadFiles.Clear();
 		if (saveImmediately) {
 			SaveAllData();
 		}
@@ -336,8 +339,10 @@ public class SaveGame {
 
 	/// <summary>
 	/// File.CreateText truncates, so every save replaces the whole file; failures are only logged.
+	/// A file that could not be read at load keeps what it holds.
 	/// </summary>
 	void Save<T>(T data, string relativePath) {
+		if (unreadFiles.Contains(relativePath)) return;
 		string json = JsonUtility.ToJson(data);
 		try {
 			StreamWriter sw = File.CreateText(Application.persistentDataPath + relativePath);
@@ -363,6 +368,7 @@ public class SaveGame {
 			}
 			catch (Exception e) {
 				Debug.LogError(e.ToString());
+				unreadFiles.Add(relativePath);
 			}
 		}
 		else if (PlayerPrefs2.HasKey(relativePath)) {

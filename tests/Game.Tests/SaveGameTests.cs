@@ -70,6 +70,22 @@ public class SaveGameTests : GameTest
 		Assert.Null(Play.SavedFound("JungleTutorial", "Monkey"));
 	}
 
+	// A save file that exists but can't be opened at start (another program holds it) is not
+	// written over: the progress in it is there again at the next start.
+	[Fact]
+	public void FileLockedAtStartIsNotOverwritten()
+	{
+		Play.Start("JungleTutorial");
+		Play.Tap(Play.Target("Monkey").transform.position);
+
+		SecondStart();
+		using (new FileStream(DataFile("targets.data"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+			Play.Start("JungleTutorial");
+		Play.Tap(Play.Target("Parrot").transform.position);
+		Host.ApplicationPause(true);
+		Assert.True(Play.SavedFound("JungleTutorial", "Monkey"));
+	}
+
 	// ResetLevel forgets one level's finds; ClearAllData forgets everything, on disk only when asked.
 	[Fact]
 	public void ResetLevelAndClearAllData()
