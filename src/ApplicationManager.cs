@@ -141,7 +141,7 @@ public class ApplicationManager : MonoBehaviour {
     {
 		if (isDesktop == true)
 		{
-			if (controller.type == ControllerType.Joystick)
+			if (controller != null && controller.type == ControllerType.Joystick)
 			{
 				if (allowControllerInput)
 				{
@@ -153,9 +153,9 @@ public class ApplicationManager : MonoBehaviour {
 				}
 			}
 
-			// A disabled joystick falls through to MouseAndKeyboard, so blocking controllers keeps
-			// the mouse cursor.
-			if (controller.enabled == true && controller.type == ControllerType.Joystick)
+			// A disabled joystick, or none used yet, falls through to MouseAndKeyboard, so blocking
+			// controllers keeps the mouse cursor.
+			if (controller != null && controller.enabled == true && controller.type == ControllerType.Joystick)
 			{
 				if (currentInputType != InputType.Controller)
 				{
@@ -181,7 +181,7 @@ public class ApplicationManager : MonoBehaviour {
 		}
 		else if (Application.platform == RuntimePlatform.Switch)
 		{
-			if (controller.type == ControllerType.Joystick)
+			if (controller != null && controller.type == ControllerType.Joystick)
 			{
 				if (currentInputType != InputType.Controller)
 				{

@@ -34,7 +34,7 @@ namespace Rewired
 				all.Clear();
 				all.Add(new Controller(ControllerType.Keyboard));
 				all.Add(new Controller(ControllerType.Mouse));
-				lastActive = all[1];
+				lastActive = null; // none until the player uses a controller
 				changed = null;
 			}
 

@@ -210,7 +210,7 @@ namespace UnityHost
 			ReInput.controllers.SetLastActive(ReInput.controllers.GetControllers(type)[0]);
 		}
 
-		// Back to keyboard and mouse only, nothing pressed, no delegates (the mouse is the last active controller).
+		// Back to keyboard and mouse only, nothing pressed, no delegates, no last active controller yet.
 		public static void ResetRewired()
 		{
 			ReInput.players.player.buttons.Clear();

@@ -18,7 +18,7 @@ public class InputTypeTests : GameTest
 	public void MouseThenTouchThenControllerEachShowItsCursor()
 	{
 		Host.touchSupported = true;
-		Play.Start("JungleTutorial");
+		Play.Start("JungleTutorial"); // no controller used yet: Rewired has no last active one
 		AssertCursors(InputType.MouseAndKeyboard, true, false);
 
 		Host.SetTouches(new Touch { fingerId = 0, position = new Vector2(100, 100), phase = TouchPhase.Began });
