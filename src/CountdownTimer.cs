@@ -20,7 +20,8 @@ public class CountdownTimer : MonoBehaviour
             showStartsText.text = "The show starts in";
         }
         if (Input.GetKeyDown(KeyCode.KeypadMinus)){
-            secondsLeft -= 10;
+            // Stops at zero, so the next update still shows the start message below.
+            secondsLeft = Mathf.Max(0, secondsLeft - 10);
             
         }
         // Once past zero the timer freezes until Plus pushes it positive again.

@@ -105,6 +105,22 @@ public class EffectsTests : GameTest
 		Assert.Empty(Host.errors);
 	}
 
+	// A countdown in a level: Minus takes ten seconds off; passing zero that way still shows the start message.
+	[Fact]
+	public void CountdownMinusPastZeroShowsTheStart()
+	{
+		CountdownTimer timer = new GameObject("Countdown").AddComponent<CountdownTimer>();
+		timer.showStartsText = new GameObject("Heading").AddComponent<TextMesh>();
+		timer.timerText = new GameObject("Time").AddComponent<TextMesh>();
+		for (int i = 0; i < 9; i++)
+			Play.PressKey(KeyCode.KeypadMinus);
+		Assert.Equal("00m, 09s", timer.timerText.text);
+
+		Play.PressKey(KeyCode.KeypadMinus);
+		Assert.Equal("Show starts", timer.showStartsText.text);
+		Assert.Equal("any time now!!!", timer.timerText.text);
+	}
+
 	[Fact]
 	public void WaterAndRainRunOnlyNearTheCamera()
 	{
