@@ -38,7 +38,8 @@ public class FoundCircle : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForEndOfFrame ();
-			UpdatePositionAndSize ();
+			if(connectedFindable)
+				UpdatePositionAndSize ();
 		}
 	}
 

@@ -129,6 +129,9 @@ public class InGameInterface : MonoBehaviour
 
     public void GoToLevelSelect()
     {
+        if(levelLoading) { return; }
+        levelLoading = true;
+
         StartCoroutine(WaitAndLoadMenu());
     }
 

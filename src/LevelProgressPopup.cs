@@ -33,7 +33,7 @@ public class LevelProgressPopup : MonoBehaviour
 	public Localize stayHereButtonLabel;
 	/// <summary>
 	/// loadIAPPurchaseScreen wins over loadCredits, which wins over loadNextLevel, in LoadLevel;
-	/// these two are only ever set true here, never reset.
+	/// these two are set by their own Open methods and cleared by Open.
 	/// </summary>
 	bool loadCredits = false;
 	bool loadIAPPurchaseScreen = false;
@@ -70,6 +70,7 @@ public class LevelProgressPopup : MonoBehaviour
 		// Stored so LoadLevel later picks the next level over the menu; the early-skip branch
 		// below resets it.
 		loadNextLevel = goToNextLevel;
+		loadCredits = loadIAPPurchaseScreen = false;
 
 		if (loadNextLevel)
 		{

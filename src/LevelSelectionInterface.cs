@@ -49,7 +49,7 @@ public class LevelSelectionInterface : MonoBehaviour
 
 		// With no stored value, the current app version is used, so a first run shows no "New"
 		// badges.
-		if (!float.TryParse(PlayerPrefs2.GetString("LastPlayedVersion", Application.version), out lastPlayedVersion))
+		if (!float.TryParse(PlayerPrefs2.GetString("LastPlayedVersion", Application.version), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out lastPlayedVersion))
 		{
 			// An unparsable version becomes 100, above any realistic newInVersion, which hides all
 			// "New" badges.

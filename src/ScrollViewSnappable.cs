@@ -68,6 +68,14 @@ public class ScrollViewSnappable : MonoBehaviour
 
     void OnDisable()
     {
+        // A drag cut short re-enables the buttons it made non-interactable, as its release would.
+        if(isDragging)
+        {
+            for(int i = 0; i < buttonsInScrollView.Length; i++)
+            {
+                buttonsInScrollView[i].interactable = true;
+            }
+        }
         isDragging = false;
     }
 
@@ -240,7 +248,7 @@ public class ScrollViewSnappable : MonoBehaviour
                 }
                 // Only a wheel value larger than 2 counts as a step, so small wheel noise does not
                 // move the list.
-                if(Mathf.Abs(axis) > 2f && !requireControllerReset)
+                if(Mathf.Abs(axis) > 2f && !requireControllerReset && HasMultipleActiveChildren())
                 {
                     requireControllerReset = true;
                     RectTransform currentClosest = GetRectClosestToCenter();

@@ -134,6 +134,8 @@ public class SettingsPanel : MonoBehaviour {
 		resetAreYouSure.SetActive(false);
 
 		StartCoroutine(WaitAndDetermineNavigationFlow());
+		// A language update still pending when the panel was closed gets its fallback again.
+		if( isUpdating ) StartCoroutine(ResetUpdateLanguageLabel());
 
 	}
 
@@ -628,6 +630,7 @@ public class SettingsPanel : MonoBehaviour {
 		CanvasHelper.onOrientationChange.RemoveListener(OnResolutionChange);
 		CanvasHelper.onResolutionChange.RemoveListener(OnResolutionChange);
 		ApplicationManager.onInputTypeChange.RemoveListener(OnInputTypeChange);
+		LocalizationManager.OnLocalizeEvent -= OnLanguageUpdate ;
 	}
 
 }
