@@ -31,6 +31,8 @@ public class AmbientSource : MonoBehaviour
 
     bool isFadingVolume;
     bool isFadingPitch;
+    Coroutine volumeFade;
+    Coroutine pitchFade;
 
     [System.NonSerialized]
     public float sourceMaxDistanceSqrd = 1f;
@@ -203,21 +205,22 @@ public class AmbientSource : MonoBehaviour
 
     public void FadeIn(float fadeTime = 1f)
     {
-        // Stopping running coroutines keeps two fades from fighting over the volume.
-        StopAllCoroutines();
-        StartCoroutine(FadeVolume(originalVolume * volumeMultiplier, fadeTime));
+        // Stopping the running volume fade keeps two fades from fighting over the volume; a pitch
+        // fade runs on.
+        if (volumeFade != null) StopCoroutine(volumeFade);
+        volumeFade = StartCoroutine(FadeVolume(originalVolume * volumeMultiplier, fadeTime));
     }
 
     public void FadeOutToZeroInTime(float fadeTime = 1f)
     {
-        StopAllCoroutines();
-        StartCoroutine(FadeVolume(0, fadeTime));
+        if (volumeFade != null) StopCoroutine(volumeFade);
+        volumeFade = StartCoroutine(FadeVolume(0, fadeTime));
     }
 
     public void FadeOutInHalfASecondToVolume(float volume)
     {
-        StopAllCoroutines();
-        StartCoroutine(FadeVolume(volume));
+        if (volumeFade != null) StopCoroutine(volumeFade);
+        volumeFade = StartCoroutine(FadeVolume(volume));
     }
 
     IEnumerator FadeVolume(float endVolume, float fadeTime = 0.5f)
@@ -239,8 +242,8 @@ public class AmbientSource : MonoBehaviour
 
     public void FadePitchInHalfASecond(float pitch)
     {
-        StopAllCoroutines();
-        StartCoroutine(FadePitch(pitch));
+        if (pitchFade != null) StopCoroutine(pitchFade);
+        pitchFade = StartCoroutine(FadePitch(pitch));
     }
 
     IEnumerator FadePitch(float endPitch, float fadeTime = 0.5f)

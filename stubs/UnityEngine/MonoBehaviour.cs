@@ -37,6 +37,11 @@ namespace UnityEngine
 			Engine.StopCoroutines(this);
 		}
 
+		public void StopCoroutine(Coroutine routine)
+		{
+			routine.done = true;
+		}
+
 		// Calls the method (public or private) after time seconds, after the Updates of that frame.
 		public void Invoke(string methodName, float time)
 		{

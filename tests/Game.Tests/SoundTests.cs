@@ -117,11 +117,17 @@ public class SoundTests : GameTest
 		Assert.Equal("Wind", wind.clip.name);
 		// its random volume (1 +- 0.2) and a fade in keep the volume setting
 		Assert.InRange(wind.volume, 0.8f * 0.3f, 1.2f * 0.3f);
+		// a pitch fade started meanwhile lets the volume fade finish, and the next volume fade lets it finish
 		ambient.FadeOutToZeroInTime(0.1f);
+		Host.Step();
+		ambient.FadePitchInHalfASecond(1.5f);
 		Host.RunSeconds(0.2f);
+		Assert.Equal(0f, wind.volume);
 		ambient.FadeIn(0.1f);
 		Host.RunSeconds(0.2f);
 		Assert.Equal(0.3f, wind.volume, 3);
+		Host.RunSeconds(0.3f);
+		Assert.Equal(1.5f, wind.pitch);
 
 		Camera.main.transform.position = new Vector3(-5f, 0f, -10f);
 		Host.Step(3);
