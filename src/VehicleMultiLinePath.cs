@@ -175,9 +175,12 @@ public class VehicleMultiLinePath : MonoBehaviour
 	public void SetPathAndTeleport(MultiLinePath newPath)
 	{
 		multiLinePath = newPath;
+		// Starts on the first segment with no offset, whatever segment the old path was on; an
+		// empty path throws.
+		currentPathId = 0;
+		offsetToLine = Vector3.zero;
 		if (speed > 0f)
 		{
-			// Uses the first segment's points, with no offset recomputed; an empty path throws.
 			transform.position = multiLinePath.linePaths[0].lowerPointWorldSpace;
 		}
 		else

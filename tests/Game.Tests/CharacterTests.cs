@@ -153,6 +153,7 @@ public class CharacterTests : GameTest
 	{
 		CharacterSwimmer swimmer = null;
 		CharacterSkier skier = null;
+		MultiLinePath slope = null;
 		Load(() =>
 		{
 			swimmer = Make("Swimmer", 5f, 0f).gameObject.AddComponent<CharacterSwimmer>();
@@ -170,6 +171,8 @@ public class CharacterTests : GameTest
 			MultiLinePath track = new GameObject("Track").AddComponent<MultiLinePath>();
 			track.linePaths = new System.Collections.Generic.List<LinePath> { Path(0f, 0f, -2f, -2f), Path(-2f, 2f, 0f, 0f) };
 			c.GetComponent<VehicleMultiLinePath>().multiLinePath = track;
+			slope = new GameObject("Slope").AddComponent<MultiLinePath>();
+			slope.linePaths = new System.Collections.Generic.List<LinePath> { Path(4f, 0f, 4f, -2f) };
 		});
 		float startY = swimmer.transform.position.y;
 		Assert.False(swimmer.GetComponent<Character>().body.enabled);
@@ -188,6 +191,13 @@ public class CharacterTests : GameTest
 		Assert.Equal(315f, skier.skis[0].eulerAngles.z, 1);
 		Assert.False(skier.character.head.flipX);
 		Assert.True(Vector3.Distance(new Vector3(-2f, -2f, 0f), skier.transform.position) < 0.02f);
+
+		// sent to a one-leg slope, it skis down that, whatever leg of the track it was on
+		VehicleMultiLinePath ride = skier.GetComponent<VehicleMultiLinePath>();
+		ride.SetPathAndTeleport(slope);
+		ride.SetDrive(true);
+		Host.RunSeconds(1f);
+		Assert.True(Vector3.Distance(new Vector3(4f, -1f, 0f), skier.transform.position) < 0.05f);
 		Assert.Empty(Host.errors);
 	}
 }
