@@ -115,7 +115,7 @@ public class TriggerAnimationCurve : TriggerBehaviour
 
 		// if length is overriden, the curve should be sampled at a different speed
 		// to still hit the ends during animation!
-		float stepScale = overrideLength ? curve[curve.length - 1].time / animationLength : 1f;
+		float stepScale = overrideLength ? 1f / animationLength : 1f;
 
 		yield return new WaitForEndOfFrame();
 
@@ -129,7 +129,7 @@ public class TriggerAnimationCurve : TriggerBehaviour
 
 			// fetch new value
 			lastV = v;
-			v = curve.Evaluate(t);
+			v = curve.Evaluate(overrideLength ? t * curve[curve.length - 1].time : t);
 
 
 			// send value
@@ -141,8 +141,9 @@ public class TriggerAnimationCurve : TriggerBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 
-        // Sends the last value again; in change mode this repeats the final delta.
-        sendValue.Invoke(sendValueChange ? v - lastV : v);
+        // Sends the last value again; in change mode the final delta was already sent.
+        if(!sendValueChange)
+            sendValue.Invoke(v);
 		isPlaying = false;
 
 		if(forward)

@@ -77,6 +77,7 @@ public class TriggerRotate : TriggerBehaviour
             touchDelta = new Vector2(input.GetAxis("Move Horizontal"), input.GetAxis("Move Vertical"));
             // Placeholder reference; Update replaces it when the stick first leaves the deadzone.
             previousTouchAngle = -12345f;
+            insideJoystickDeadzone = true;
         }
         else
         {

@@ -43,7 +43,7 @@ public class TriggerScriptEvents : TriggerScriptEventsQuickTap
     /// </summary>
     public override void ResetTriggered()
     {
-        onTriggerQuickTapTriggered = false;
+        base.ResetTriggered();
         onTriggerDownTriggered = false;
         onTriggerUpTriggered = false;
     }

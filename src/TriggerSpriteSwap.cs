@@ -43,7 +43,7 @@ public class TriggerSpriteSwap : TriggerBehaviour {
 
 	public void ResetToFirstFrame() {
 		currentSpriteId = 0;
-		GetComponent<SpriteRenderer>().sprite = sprites[currentSpriteId];
+		spriteRenderer.sprite = sprites[currentSpriteId];
 		// currentValue maps the frame index onto 0 to 1; with 5 sprites, frame 2 gives 0.5.
 		currentValue = currentSpriteId / (float)(sprites.Length - 1f);
 		onEndActivated = false;

@@ -233,7 +233,8 @@ public class TriggerTests : GameTest
 		Assert.True(Vector3.Distance(new Vector3(-1f, 1f, 0f), copy.position) < 1e-3f);
 	}
 
-	// A drag turns a knob within its limits; a tap wiggles it and puts it back.
+	// A drag turns a knob within its limits; a tap wiggles it and puts it back; a stick turn starts
+	// from where the stick already is.
 	[Fact]
 	public void DragTurnsKnobUpToItsLimitAndATapWigglesItBack()
 	{
@@ -265,14 +266,47 @@ public class TriggerTests : GameTest
 		Host.RunSeconds(0.4f);
 		Assert.Equal(45f, Angle(knob), 1);
 		Assert.Null(knob.GetComponent<Rotator>());
+
+		// a controller turn started with the stick still up from the last one takes that as its start
+		ApplicationManager.currentInputType = InputType.Controller;
+		Host.SetActionAxis("Move Vertical", 1f);
+		knob.TriggerDown();
+		Host.Step();
+		knob.TriggerUp();
+		knob.TriggerDown();
+		Host.Step();
+		Assert.Equal(45f, Angle(knob), 1);
+	}
+
+	// A curve in change mode sends its whole change, and only once.
+	[Fact]
+	public void AnimationCurveInChangeModeSendsItsChangeOnce()
+	{
+		TriggerAnimationCurve crane = null;
+		float sum = 0f;
+		Load(() =>
+		{
+			crane = Add<TriggerAnimationCurve>("Crane", 0f, 0f);
+			crane.curveForward = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+			crane.sendValueChange = true;
+			crane.animationLength = 0.125f;
+		});
+		crane.sendValue.AddListener(v => sum += v);
+		Host.Step();
+
+		Tap(0f, 0f);
+		Host.RunSeconds(1.5f);
+		Assert.Equal(1f, sum, 3);
 	}
 
 	// A looping sprite swap wraps after its end event; a once-only toggle shows its hidden object once;
-	// script events fire on press and on release, the press once only.
+	// script events fire on press and on release, the press once only, until a reset; a sprite swap
+	// drawn by its generated child goes back to its first frame.
 	[Fact]
 	public void TapsSwapSpritesToggleObjectsAndFireEventsAsSetUp()
 	{
-		TriggerSpriteSwap flag = null;
+		TriggerSpriteSwap flag = null, bird = null;
+		TriggerScriptEvents lamp = null;
 		GameObject cat = null, light = null;
 		ImageSwapAnimator waves = null;
 		int ends = 0;
@@ -286,10 +320,17 @@ public class TriggerTests : GameTest
 			box.once = true;
 			light = new GameObject("Light");
 			light.SetActive(false);
-			TriggerScriptEvents lamp = Add<TriggerScriptEvents>("Lamp", 2f, 0f);
+			lamp = Add<TriggerScriptEvents>("Lamp", 2f, 0f);
 			lamp.onTriggerDown.AddPersistentCall(light, "SetActive", true);
 			lamp.onTriggerUp.AddPersistentCall(light, "SetActive", false);
+			lamp.onTriggerQuickTap.AddPersistentCall(cat, "SetActive", true);
 			lamp.invokeUpOnce = false;
+			// a sprite swap drawn by its generated child
+			bird = new GameObject("Bird").AddComponent<TriggerSpriteSwap>();
+			GameObject art = new GameObject("Generated-SpriteRenderer");
+			art.AddComponent<SpriteRenderer>();
+			art.transform.SetParent(bird.transform, false);
+			bird.sprites = flag.sprites;
 			// and a picture that animates once by itself at 10 frames a second
 			GameObject picture = new GameObject("Picture");
 			picture.AddComponent<UnityEngine.UI.Image>();
@@ -321,7 +362,14 @@ public class TriggerTests : GameTest
 		Release();
 		Press(2f, 0f);
 		Assert.False(light.activeSelf);
+		Assert.Equal(1f, lamp.currentValue);
+		lamp.ResetTriggered();
+		Assert.Equal(0f, lamp.currentValue);
 		Assert.Equal(waves.frames[1], waves.GetComponent<UnityEngine.UI.Image>().sprite);
+
+		bird.Trigger();
+		bird.ResetToFirstFrame();
+		Assert.Equal("A", bird.spriteRenderer.sprite.name);
 		Assert.Empty(Host.errors);
 	}
 }
