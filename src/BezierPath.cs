@@ -68,7 +68,8 @@ public class BezierPath : MonoBehaviour {
 		int modeIndex = (index + 1) / 3;
 		BezierControlPointMode mode = modes[modeIndex];
 
-		if (mode == BezierControlPointMode.Free) 
+		// End joints have a handle on one side only, so there is nothing to enforce.
+		if (mode == BezierControlPointMode.Free || modeIndex == 0 || modeIndex == modes.Length - 1) 
         {
 			return;
 		}
@@ -82,7 +83,7 @@ public class BezierPath : MonoBehaviour {
         {
 			fixedIndex = middleIndex - 1;
 
-			// At the path ends the neighbour index wraps to the handle beside the other end.
+			// End joints returned above, so these wraps to the other end are not reached.
 			if (fixedIndex < 0) 
             {
 				fixedIndex = points.Length - 2;

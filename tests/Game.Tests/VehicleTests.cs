@@ -14,14 +14,16 @@ public class VehicleTests : GameTest
 	public void BezierVehicleDrivesItsPathFacingAlongItAndStopsAtTheEnd()
 	{
 		VehicleBezier car = null;
+		BezierPath road = null;
 		int passes = 0, ends = 0;
 		Load(() =>
 		{
 			// as the scene file holds it: two curves meeting at (2, 2), the path placed at (1, 1)
-			BezierPath road = new GameObject("Road").AddComponent<BezierPath>();
+			road = new GameObject("Road").AddComponent<BezierPath>();
 			road.transform.position = new Vector3(1f, 1f, 0f);
 			typeof(BezierPath).GetField("points", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(road, new Vector3[] {
 				new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 2f), new Vector2(2f, 2f), new Vector2(3f, 2f), new Vector2(4f, 1f), new Vector2(4f, 0f) });
+			typeof(BezierPath).GetField("modes", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(road, new BezierControlPointMode[3]);
 			car = Add<VehicleBezier>("Car", 0f, 0f);
 			car.path = road;
 			car.isDriving = true;
@@ -42,6 +44,11 @@ public class VehicleTests : GameTest
 		Assert.True(Near(car.transform.position, 5f, 1f));
 		Assert.Equal((2, 1), (passes, ends));
 		Assert.Equal(180f, car.transform.eulerAngles.z, 0);
+
+		// a mirrored first joint, edited, leaves the handle at the far end alone
+		road.SetControlPointMode(0, BezierControlPointMode.Mirrored);
+		road.SetControlPoint(1, new Vector3(0f, 2f, 0f));
+		Assert.Equal((new Vector3(0f, 2f, 0f), new Vector3(4f, 1f, 0f)), (road.GetControlPoint(1), road.GetControlPoint(5)));
 		Assert.Empty(Host.errors);
 	}
 
