@@ -35,7 +35,8 @@ public class CharacterRandomizerSelect : CharacterRandomizer {
 			return;
 		}
 		foreach (Character character in selectedCharacters)	{
-			Gizmos.DrawWireSphere(character.transform.position, 0.1f);
+			if (character != null)
+				Gizmos.DrawWireSphere(character.transform.position, 0.1f);
 		}
 	}
 }

@@ -133,7 +133,7 @@ public class ImageSwapAnimator : ValueBehaviour
 		{
 			for (int t = 0; t < frames.Length; t++)
 			{
-				int r = UnityEngine.Random.Range(t, frames.Length - t);
+				int r = UnityEngine.Random.Range(t, frames.Length);
 				Sprite tmp = frames[r];
 				frames[r] = frames[t];
 				frames[t] = tmp;

@@ -36,7 +36,9 @@ public class SortingFucker : MonoBehaviour
         {
             for (int i = 0; i < sprites.Length; i++)
             {
-                sprites[i].sortingOrder = sortedObjects[sprites[i]];
+                // Sprites that came after the flatten have no saved order and keep their own.
+                if (sortedObjects.ContainsKey(sprites[i]))
+                    sprites[i].sortingOrder = sortedObjects[sprites[i]];
             }
 
             sortedObjects.Clear();

@@ -82,7 +82,7 @@ public class TriggerButton : TriggerBehaviour
 		}
 
 		// trigger only passes on if cooldown is fully vanished
-		if(!hasCooldown || (hasCooldown && Time.time > pressDownTime + cooldown))
+		if(!hasCooldown || (hasCooldown && Time.time >= pressDownTime + cooldown))
 		{
 			// this is called instead if the activation of a level ONLY happens after releasing the button
 			if(!invokeOnDown)
