@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J8: achievements reach Steam, or wait in achievements.data until Steam's stats arrive.
+// Achievements reach Steam, or wait in achievements.data until Steam's stats arrive.
 public class AchievementTests : GameTest
 {
 	static bool OnSteam(string id)

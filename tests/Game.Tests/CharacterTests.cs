@@ -44,7 +44,7 @@ static class CharacterTestsParts
 	public static Sprite[] Sprites(string name) { return new[] { Sprite.Placeholder(name, Vector2.one) }; }
 }
 
-// J12: characters walk, swim, ski, get dressed at random and pop in.
+// Characters walk, swim, ski, get dressed at random and pop in.
 public class CharacterTests : GameTest
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityHost;
 using Xunit;
 using static TriggerTestsLevel;
 
-// J14: loads made by a Creator travel along conveyors and are handed from one Attachable to the next.
+// Loads made by a Creator travel along conveyors and are handed from one Attachable to the next.
 public class ConveyorTests : GameTest
 {
 	static T Station<T>(string name, float x, float y) where T : Attachable

@@ -1,7 +1,7 @@
 using UnityHost;
 using Xunit;
 
-// J19: the credits ("Menu-Credits"), where a tap on a person shows who they are.
+// The credits ("Menu-Credits"), where a tap on a person shows who they are.
 public class CreditsTests : GameTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J17: a custom target set read from JSON is spawned in a level by CustomTargetInterface and found
+// A custom target set read from JSON is spawned in a level by CustomTargetInterface and found
 // there by a tap, without touching the regular save.
 public class CustomTargetsTests : GameTest
 {

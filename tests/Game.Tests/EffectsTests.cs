@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J16: screen fade, post-processing and brightness, cursor states, screenshots, water and rain near the camera.
+// Screen fade, post-processing and brightness, cursor states, screenshots, water and rain near the camera.
 public class EffectsTests : GameTest
 {
 	[Fact]

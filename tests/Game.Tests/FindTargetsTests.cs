@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J1: tapping the hidden targets of a level finds each once, with its circle, clue checkmark and save entry.
+// Tapping the hidden targets of a level finds each once, with its circle, clue checkmark and save entry.
 public class FindTargetsTests : GameTest
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using GooglePlayGames.BasicApi;
 using Xunit;
 
-// J22: the Google Play status check.
+// The Google Play status check.
 public class GooglePlayTests : GameTest
 {
 	[Fact]

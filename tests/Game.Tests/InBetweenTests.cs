@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J18: the screens between levels ("Menu-InBetween").
+// The screens between levels ("Menu-InBetween").
 public class InBetweenTests : GameTest
 {
 	[Fact]

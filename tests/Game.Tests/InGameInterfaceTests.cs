@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityHost;
 using Xunit;
 
-// J9: the in-game interface with mouse and keyboard, and with a controller.
+// The in-game interface with mouse and keyboard, and with a controller.
 public class InGameInterfaceTests : GameTest
 {
 	static void UseController(bool controller)

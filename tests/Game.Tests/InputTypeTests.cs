@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J21: mouse, touch and controller input, each with its cursor (the system one, or the in-game
+// Mouse, touch and controller input, each with its cursor (the system one, or the in-game
 // interface's controller cursor).
 public class InputTypeTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J6: choosing a language in the settings, and the localisation settings stored through the game's storage.
+// Choosing a language in the settings, and the localisation settings stored through the game's storage.
 public class LanguageTests : GameTest
 {
 	// Starts in the level selection and opens the settings' language panel; returns the label of its button.

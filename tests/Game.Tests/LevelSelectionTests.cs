@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J4: the level selection screen.
+// The level selection screen.
 public class LevelSelectionTests : GameTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J20: the TapTap licence gate (the licence server refuses) and the anti-addiction statement.
+// The TapTap licence gate (the licence server refuses) and the anti-addiction statement.
 public class LicenceTests : GameTest
 {
 	static T UI<T>(string name, Transform parent) where T : Component

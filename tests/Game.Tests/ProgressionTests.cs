@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J2: finding enough targets unlocks the next level, the popup offers it, the fade loads it and a
+// Finding enough targets unlocks the next level, the popup offers it, the fade loads it and a
 // second start resumes there; the branches of LoadNextLevel; the debug keys.
 public class ProgressionTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J7: the Beach pack, sold as Steam DLC, and the purchase panel of the level selection.
+// The Beach pack, sold as Steam DLC, and the purchase panel of the level selection.
 public class PurchaseTests : GameTest
 {
 	[Fact]

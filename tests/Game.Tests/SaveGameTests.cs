@@ -5,7 +5,7 @@ using Xunit;
 using FindableData = SaveGame.FindableData;
 using LevelSessionData = SaveGame.LevelSessionData;
 
-// J3: the save files under persistentDataPath, read back by a second start; reset, clear, verify,
+// The save files under persistentDataPath, read back by a second start; reset, clear, verify,
 // merge, force-all-found; event mode.
 public class SaveGameTests : GameTest
 {

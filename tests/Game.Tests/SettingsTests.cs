@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J5: the settings panel, in a level with its in-game interface.
+// The settings panel, in a level with its in-game interface.
 public class SettingsTests : GameTest
 {
 	static SettingsPanel OpenSettings()

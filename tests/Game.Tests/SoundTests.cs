@@ -24,7 +24,7 @@ static class SoundTestsBuilder
 	}
 }
 
-// J15: sounds of taps and objects, the volume setting, the fade's volume and ambient sources.
+// Sounds of taps and objects, the volume setting, the fade's volume and ambient sources.
 public class SoundTests : GameTest
 {
 	[Fact]

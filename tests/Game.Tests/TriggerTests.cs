@@ -41,7 +41,7 @@ static class TriggerTestsLevel
 	public static void Tap(float x, float y) { Play.Tap(new Vector3(x, y, 0f)); }
 }
 
-// J10: tap, hold and drag triggers on scene objects.
+// Tap, hold and drag triggers on scene objects.
 public class TriggerTests : GameTest
 {
 	static float Angle(Component c) { return c.transform.eulerAngles.z; }

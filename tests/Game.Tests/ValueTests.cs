@@ -4,7 +4,7 @@ using UnityHost;
 using Xunit;
 using static TriggerTestsLevel;
 
-// J11: a lever (TriggerSlider) drives a gate through a chain of value behaviours.
+// A lever (TriggerSlider) drives a gate through a chain of value behaviours.
 public class ValueTests : GameTest
 {
 	TriggerSlider lever;

@@ -4,7 +4,7 @@ using Xunit;
 using static TriggerTestsLevel;
 using static CharacterTestsParts;
 
-// J13: vehicles on bezier paths, walkers redirected at crossings, a traffic jam (VehicleMultiLinePath:
+// Vehicles on bezier paths, walkers redirected at crossings, a traffic jam (VehicleMultiLinePath:
 // the skier in CharacterTests).
 public class VehicleTests : GameTest
 {
