@@ -17,11 +17,11 @@ public class CharacterPopper : MonoBehaviour
     private void Start()
     {
         // Characters start hidden so the demo can pop them in on demand.
-        Character[] spawners = FindObjectsOfType<Character>();
-        for (int i = 0; i < spawners.Length; i++)
+        Character[] characters = FindObjectsOfType<Character>();
+        for (int i = 0; i < characters.Length; i++)
         {
-            hidden.Add(spawners[i]);
-            spawners[i].gameObject.SetActive(false);
+            hidden.Add(characters[i]);
+            characters[i].gameObject.SetActive(false);
         }
     }
 

@@ -47,35 +47,35 @@ public class LevelSelectionButton : MonoBehaviour, ISelectHandler
 		//so this will unlock it again if it's otherwise unlocked/available
 		if (!levelUnlocked)
 		{
-			bool currentLevelImFinished = false;
+			bool shouldBeUnlocked = false;
 			// The first level has no previous level to check.
 			if (name != LevelManager.levelSequence[0])
 			{
-				string currentLevel = LevelManager.PreviousLevel(name);
+				string previousLevel = LevelManager.PreviousLevel(name);
 
-				bool currentLevelUnlocked = false;
-				if (SaveGame.HasLevelSessionData(currentLevel))
-				{ currentLevelUnlocked = SaveGame.GetLevelUnlocked(currentLevel); }
+				bool previousLevelUnlocked = false;
+				if (SaveGame.HasLevelSessionData(previousLevel))
+				{ previousLevelUnlocked = SaveGame.GetLevelUnlocked(previousLevel); }
 				
-				if (currentLevelUnlocked)
+				if (previousLevelUnlocked)
 				{
-					if (SaveGame.GetLevelChallengeCompleted(currentLevel) || SaveGame.GetLevelEnoughFound(currentLevel, LevelManager.targetSet))
-					{ currentLevelImFinished = true; }
+					if (SaveGame.GetLevelChallengeCompleted(previousLevel) || SaveGame.GetLevelEnoughFound(previousLevel, LevelManager.targetSet))
+					{ shouldBeUnlocked = true; }
 				}
 			}
 			
 			string nextLevel = string.Empty;
 			// The last level has no next level to check.
-			if (!currentLevelImFinished && name != LevelManager.levelSequence[LevelManager.levelSequence.Length - 1])
+			if (!shouldBeUnlocked && name != LevelManager.levelSequence[LevelManager.levelSequence.Length - 1])
 			{
 				nextLevel = LevelManager.NextLevel(name);
 				if (!LevelManager.IsUnlockedLevel(nextLevel) && SaveGame.HasLevelSessionData(nextLevel))
 				{
-					currentLevelImFinished = SaveGame.GetLevelUnlocked(nextLevel);
+					shouldBeUnlocked = SaveGame.GetLevelUnlocked(nextLevel);
 				}
 			}
 			
-			if (currentLevelImFinished)
+			if (shouldBeUnlocked)
 			{
 				Debug.Log("Found a level that should be unlocked:" + name + ". Unlocking now!");
 				if (!SaveGame.HasLevelSessionData(name))

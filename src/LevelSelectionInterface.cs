@@ -111,11 +111,11 @@ public class LevelSelectionInterface : MonoBehaviour
 			csf.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
 			csf.verticalFit = ContentSizeFitter.FitMode.Unconstrained;
 			
-			Vector2 vertical = new Vector2(0.5f, 0.5f);
-			header.anchorMax = header.anchorMin = vertical;
+			Vector2 anchor = new Vector2(0.5f, 0.5f);
+			header.anchorMax = header.anchorMin = anchor;
 			header.pivot = new Vector2(0.5f, 0);
 			header.anchoredPosition = new Vector2(0, 250);
-			footer.anchorMax = footer.anchorMin = vertical;
+			footer.anchorMax = footer.anchorMin = anchor;
 			footer.pivot = new Vector2(0.5f, 1);
 			footer.anchoredPosition = new Vector2(0, -200);
 		}
@@ -131,12 +131,12 @@ public class LevelSelectionInterface : MonoBehaviour
 			csf.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
 			
 			//for now same for all portrait layouts
-			Vector2 vertical = new Vector2(0.5f, 1f);
-			header.anchorMax = header.anchorMin = vertical;
+			Vector2 anchor = new Vector2(0.5f, 1f);
+			header.anchorMax = header.anchorMin = anchor;
 			header.pivot = new Vector2(0.5f, 1f);
 			header.anchoredPosition = new Vector2(0, 0);
-			vertical = new Vector2(0.5f, 0f);
-			footer.anchorMax = footer.anchorMin = vertical;
+			anchor = new Vector2(0.5f, 0f);
+			footer.anchorMax = footer.anchorMin = anchor;
 			footer.pivot = new Vector2(0.5f, 0);
 			footer.anchoredPosition = new Vector2(0, 0);
 		}

@@ -68,9 +68,9 @@ public class LinePath : MonoBehaviour
 
 		// check closest point on path
 		Vector2 closestEnd = (speed > 0) ? higherPointWorldSpace : lowerPointWorldSpace;
-		Vector2 closestThree = MiniatureTools.MathVector.ClosestPointOnLineSegment(lowerPointWorldSpace, higherPointWorldSpace, position);
+		Vector2 closestPoint = MiniatureTools.MathVector.ClosestPointOnLineSegment(lowerPointWorldSpace, higherPointWorldSpace, position);
 
-		if (closestThree == closestEnd) return true;
+		if (closestPoint == closestEnd) return true;
 		else return false;
 	}
 

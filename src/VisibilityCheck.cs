@@ -38,15 +38,15 @@ public class VisibilityCheck : ValueBehaviour
 	{
 		if (renderersToCheck == null || renderersToCheck.Length == 0)
 			return;
-		int nextToDelete = 0;
+		int missingCount = 0;
 		foreach (var sprite in renderersToCheck)
 		{
 			if (sprite == null)
-				nextToDelete++;
+				missingCount++;
 		}
-		if (nextToDelete > 0)
+		if (missingCount > 0)
 		{
-			SpriteRenderer[] spritesToKeep = new SpriteRenderer[renderersToCheck.Length - nextToDelete];
+			SpriteRenderer[] spritesToKeep = new SpriteRenderer[renderersToCheck.Length - missingCount];
 			int spritesToKeepCounter = 0;
 			for (int i = 0; i < renderersToCheck.Length; i++)
 			{

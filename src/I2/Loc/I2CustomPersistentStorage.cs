@@ -21,7 +21,7 @@ namespace I2.Loc
                 }
                 else
                 {
-                    int nParts = Mathf.CeilToInt((float)length / (float)maxPL);
+                    int nParts = Mathf.CeilToInt((float)length / maxPL);
                     for (int i = 0; i < nParts; ++i)
                     {
                         int startIdx = maxPL * i;
@@ -49,8 +49,8 @@ namespace I2.Loc
                 if (!string.IsNullOrEmpty(str) && str.StartsWith("[I2split]"))
                 {
                     // A non-numeric count throws and ends in the catch, returning defaultValue.
-                    int num = int.Parse(str.Substring("[I2split]".Length)); str = string.Empty;
-                    for (int i = 0; i < num; i++)
+                    int nParts = int.Parse(str.Substring("[I2split]".Length)); str = string.Empty;
+                    for (int i = 0; i < nParts; i++)
                         str += PlayerPrefs2.GetString(string.Format("[I2split]{0}{1}", i, key), string.Empty);
                 }
                 return str;
@@ -69,8 +69,8 @@ namespace I2.Loc
 				string str = PlayerPrefs2.GetString (key, null);
 				if (!string.IsNullOrEmpty (str) && str.StartsWith ("[I2split]"))
 				{
-					int num = int.Parse (str.Substring ("[I2split]".Length));
-					for (int i = 0; i < num; i++)
+					int nParts = int.Parse (str.Substring ("[I2split]".Length));
+					for (int i = 0; i < nParts; i++)
 						PlayerPrefs2.DeleteKey (string.Format ("[I2split]{0}{1}", i, key));
 				}
 				PlayerPrefs2.DeleteKey(key);
