@@ -36,7 +36,7 @@ public class TriggerSetSortOrder : TriggerBehaviour
             {
                 // Relative to this object's own SpriteRenderer, which must exist for relative
                 // mode.
-                renderer.sortingOrder = spriteRenderer.sortingOrder + (push ? 1 : -1);;
+                renderer.sortingOrder = spriteRenderer.sortingOrder + (push ? 1 : -1);
             }
         }
         else

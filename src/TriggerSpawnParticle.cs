@@ -43,8 +43,8 @@ public class TriggerSpawnParticle : TriggerBehaviour {
 			}
 		}
 
-		GameObject obj = Instantiate(objectToSpawn, pos, Quaternion.identity) as GameObject;
-		obj.SetActive(true);
+		GameObject spawnedObject = Instantiate(objectToSpawn, pos, Quaternion.identity);
+		spawnedObject.SetActive(true);
 
 		if (soundOnSpawn != null && !string.IsNullOrEmpty(soundOnSpawn.name)) {
 			SoundManager.PlaySound(soundOnSpawn, pos, true);
@@ -56,7 +56,7 @@ public class TriggerSpawnParticle : TriggerBehaviour {
 		StopAllCoroutines();
 		StartCoroutine(ResetCurrentValue());
 
-		Destroy(obj, lifetime);
+		Destroy(spawnedObject, lifetime);
 	}
 
 	IEnumerator ResetCurrentValue() {

@@ -45,7 +45,7 @@ public class TriggerSpriteSwap : TriggerBehaviour {
 		currentSpriteId = 0;
 		spriteRenderer.sprite = sprites[currentSpriteId];
 		// currentValue maps the frame index onto 0 to 1; with 5 sprites, frame 2 gives 0.5.
-		currentValue = currentSpriteId / (float)(sprites.Length - 1f);
+		currentValue = currentSpriteId / (sprites.Length - 1f);
 		onEndActivated = false;
 	}
 
@@ -80,7 +80,7 @@ public class TriggerSpriteSwap : TriggerBehaviour {
 			}
 		}
 		spriteRenderer.sprite = sprites[currentSpriteId];
-		currentValue = currentSpriteId / (float)(sprites.Length - 1f);
+		currentValue = currentSpriteId / (sprites.Length - 1f);
 		return true;
 	}
 
