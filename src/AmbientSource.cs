@@ -76,7 +76,7 @@ public class AmbientSource : MonoBehaviour
             sourceMaxDistanceSqrd    = source.maxDistance * source.maxDistance;
             distanceMuteCheckFrame   = nextDistanceMuteCheckFrame;
             // Spreads sources over three check frames, cycling 0, 1, 2, 0 as sources wake.
-            nextDistanceMuteCheckFrame = (nextDistanceMuteCheckFrame + 1) % 3;
+            nextDistanceMuteCheckFrame = (nextDistanceMuteCheckFrame + 1) % SoundManager.distanceMuteCheckFrames;
 
             SoundManager.RegisterAmbientSource(this);
         }

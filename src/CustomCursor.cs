@@ -76,7 +76,7 @@ public class CustomCursor : MonoBehaviour
 			firstDown = input.GetButtonDown("Tap");
 			firstUp = input.GetButtonUp("Tap");
 			// 0.4 seconds held counts as past a quick tap, matching the touch flag.
-			firstIsPastQuickTap = input.GetButtonTimedPress("Tap", 0.4f);
+			firstIsPastQuickTap = input.GetButtonTimedPress("Tap", Inp.quickTapTime);
 		}
 
 		if (firstDown == true)

@@ -262,7 +262,7 @@ public class InGameControllerInterface : MonoBehaviour
             // Only the finger that began the tracked touch can end it.
             if(touch.phase == TouchPhase.Ended && touch.fingerId == lastTouch)
             {
-                if(Time.time - timeTouchBegan < 0.4f && (touchStartPosition - touch.position).magnitude < 150f)
+                if(Time.time - timeTouchBegan < Inp.quickTapTime && (touchStartPosition - touch.position).magnitude < 150f)
                 {
                     if(lastTouchWasQuickTap)
                     {

@@ -25,7 +25,7 @@ public class Inp : MonoBehaviour
 	}
 
 	// a release sooner than this after the press is a quick tap
-	const float quickTapTime = 0.4f;
+	public const float quickTapTime = 0.4f;
 
 	public bool any { get; private set; }
 	public bool firstDown { get; private set; }

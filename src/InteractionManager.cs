@@ -56,7 +56,7 @@ public class InteractionManager : MonoBehaviour {
 
         for(int i=0; i<tapParticles.Length; i++){
             tapParticles[i] = new TapParticle();
-            tapParticles[i].transform = (Instantiate(tapSmoke) as GameObject).transform;
+            tapParticles[i].transform = Instantiate(tapSmoke).transform;
             tapParticles[i].animator = tapParticles[i].transform.GetComponent<SpriteSwapAnimator>();
             tapParticles[i].animator.playing = false;
         }
@@ -96,8 +96,8 @@ public class InteractionManager : MonoBehaviour {
             firstUp = input.GetButtonUp("Tap");
             // A release counts as a quick tap when it comes less than 0.4 seconds after the last
             // accepted press.
-            quickTap = Time.time-tapStartTime<0.4f;
-            pastQuickTap = input.GetButtonTimedPress("Tap",0.4f);
+            quickTap = Time.time-tapStartTime<Inp.quickTapTime;
+            pastQuickTap = input.GetButtonTimedPress("Tap",Inp.quickTapTime);
 
             firstPosition = ControllerCursor.position;
 

@@ -23,7 +23,7 @@ public class SoundManager : MonoBehaviour
 	static float volumeMultiplier = 1f;
 
 	// AmbientSource spreads its sources over this many frames (distanceMuteCheckFrame).
-	const int distanceMuteCheckFrames = 3;
+	public const int distanceMuteCheckFrames = 3;
 
 	void Awake()
 	{

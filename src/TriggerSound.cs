@@ -23,7 +23,7 @@ public class TriggerSound : TriggerSoundQuickTap {
 		if (ApplicationManager.currentInputType == InputType.Controller) {
 			// With a controller the release sound needs a press longer than 0.4 seconds; with
 			// touch it needs a touch past a quick tap.
-			if (Time.time - InteractionManager.instance.tapStartTime > 0.4f) {
+			if (Time.time - InteractionManager.instance.tapStartTime > Inp.quickTapTime) {
 				return PlaySound(soundOnUp);
 			}
 		} else if (Inp.ut.firstIsPastQuickTap) {
