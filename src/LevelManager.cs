@@ -429,8 +429,7 @@ public class LevelManager : MonoBehaviour
 
 		// cue follow-up level load for the editor
 		loadCustomTargetsEditorNext = true;
-		// Raised flag is read by OnSceneLoaded to add the builder scene; it is never cleared in
-		// the code shown.
+		// Raised flag is read by OnSceneLoaded to add the builder scene; it is never cleared.
 		ScreenFade.FadeInAndLoadLevel(levelToLoad);
 	}
 

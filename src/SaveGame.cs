@@ -175,7 +175,7 @@ public class SaveGame {
 		/// Matches on level and name only, so two findables with the same name in one scene share a
 		/// single entry.
 		/// </summary>
-		public FindableData HasFindableData(string level, string name) {
+		public FindableData GetData(string level, string name) {
 			for (int i = 0; i < findableData.Length; i++) {
 				if (findableData[i].level == level && findableData[i].name == name) {
 					return findableData[i];
@@ -650,30 +650,29 @@ public class SaveGame {
 
 			// Make sure that sessions have enoughFound set, since the logic changed to be per set rather than general.
 			if (instance.sessionData.levelSessions[i].enoughFoundSetName.Length == 0) {
-				// Despite the names, total counts found targets and visited counts all known
-				// targets; for example, 7 found of 10 gives true if
-				// GetUnlockAmountForTargetCount(10) is 7 or less.
-				int total = 0;
-				int visited = 0;
+				// For example, 7 found of 10 gives true if GetUnlockAmountForTargetCount(10) is 7
+				// or less.
+				int foundCount = 0;
+				int targetCount = 0;
 				for (int j = 0; j < instance.findableData.findableData.Length; j++) {
 					if (instance.findableData.findableData[j].level != instance.sessionData.levelSessions[i].level) {
 						continue;
 					}
-					visited++;
+					targetCount++;
 					if (instance.findableData.findableData[j].found) {
-						total++;
+						foundCount++;
 					}
 				}
 
 				// We might have not gotten any data yet.
 				// But if we are in the first level, we know for certin we didn't gather all targets, so we simply set this to false.
-				if (visited == 0) {
+				if (targetCount == 0) {
 					// With no target data yet, set One is recorded as false so this backfill does
 					// not run again.
 					instance.sessionData.levelSessions[i].SetEnoughFound(Findable.Set.One, false);
 				}
 				else {
-					if (total == visited || total >= Findable.GetUnlockAmountForTargetCount(visited)) {
+					if (foundCount == targetCount || foundCount >= Findable.GetUnlockAmountForTargetCount(targetCount)) {
 						Debug.Log("Adding confirmed 'enoughfound' during level verification for " + instance.sessionData.levelSessions[i].level);
 						instance.sessionData.levelSessions[i].SetEnoughFound(Findable.Set.One, true);
 					}
@@ -764,7 +763,7 @@ public class SaveGame {
 	public static bool MergeSaveData(FindableDataContainer originalFdc, LevelSessionDataContainer originalLsdc, FindableDataContainer newFdc, LevelSessionDataContainer newLsdc) {
 		bool madeNewDiscoveries = false;
 		foreach (FindableData fd in newFdc.findableData) {
-			FindableData current = originalFdc.HasFindableData(fd.level, fd.name);
+			FindableData current = originalFdc.GetData(fd.level, fd.name);
 			if (current == null) {
 				madeNewDiscoveries = true; // Found new discoveries!
 				originalFdc.AddFindableData(fd);

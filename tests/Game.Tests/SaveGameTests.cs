@@ -161,9 +161,9 @@ public class SaveGameTests : GameTest
 		var newTargets = Targets(Target("JungleTutorial", "Monkey", false), Target("JungleTutorial", "Parrot", true), Target("Jungle", "Snake", true));
 
 		Assert.True(SaveGame.MergeSaveData(targets, sessions, newTargets, newSessions));
-		Assert.True(targets.HasFindableData("JungleTutorial", "Monkey").found);
-		Assert.True(targets.HasFindableData("JungleTutorial", "Parrot").found);
-		Assert.True(targets.HasFindableData("Jungle", "Snake").found);
+		Assert.True(targets.GetData("JungleTutorial", "Monkey").found);
+		Assert.True(targets.GetData("JungleTutorial", "Parrot").found);
+		Assert.True(targets.GetData("Jungle", "Snake").found);
 		Assert.True(tutorial.visited && tutorial.unlocked && tutorial.challengeCompleted);
 		Assert.True(tutorial.GetEnoughFound(Findable.Set.One));
 		Assert.Equal(5f, tutorial.timeSpent);
